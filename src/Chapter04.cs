@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Chapter04 : Chapter
+{
+	public override void InitChapter()
+	{
+		base.InitChapter();
+	}
+}

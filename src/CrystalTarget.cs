@@ -1,0 +1,8 @@
+using UnityEngine;
+using DentedPixel;
+
+public class CrystalTarget : Touchable
+{
+    public int currentCrystal = -1;
+    public int correctCrystal = -1;
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class DeskView : View {
+
+	void Start () {
+	}
+	
+	void Update () {
+	}
+}

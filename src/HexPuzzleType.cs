@@ -1,0 +1,7 @@
+public enum HexPuzzleType
+{
+    orange,
+    green,
+    blue,
+    middle,
+}

@@ -1,0 +1,4 @@
+public interface IComponentEventReceiver
+{
+    void ReceiveComponentEvent(BaseComponent component, BaseComponent.ComponentEventType evt, object value);
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public interface IEffectParent
+{
+    void EffectShown();
+
+    void EffectHidden();
+}

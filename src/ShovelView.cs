@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/**
+ * ShovelView.cs
+ *
+ */
+public class ShovelView : View
+{
+    // Static classes
+
+    // Consts
+
+    // Public
+
+    // Private
+}

@@ -1,0 +1,5 @@
+namespace Tayx.Graphy.UI {
+    public interface IModifiableState {
+        void SetState(GraphyManager.ModuleState newState);
+    }
+}

@@ -1,0 +1,9 @@
+namespace Tayx.Graphy.UI {
+
+    public interface IMovable {
+
+        void SetPosition(GraphyManager.ModulePosition newModulePosition);
+
+    }
+
+}
