@@ -50,7 +50,11 @@ public class BaseComponent : MonoBehaviour {
             componentId = gameObject.name;
         }
 
-        Init();
+        // A view is initialised by its level (Level.Init), once per level start.
+        if (!(this is View))
+        {
+            Init();
+        }
         
     }
 
@@ -124,7 +128,7 @@ public class BaseComponent : MonoBehaviour {
         }
     }
 
-    public void Enable(bool flag, bool keepUpdating = true)
+    public void Enable(bool flag = true, bool keepUpdating = true)
     {
         isEnabled = flag;
         doUpdate = keepUpdating;

@@ -56,6 +56,8 @@ public class BoxDrawerView : Puzzle
         foreach (var i in parts)
             i.isEnabled = false;
 
+        OnComplete ();
+
         Sounds.instance.Play("unlock2", 0.7f, false, false);
 
         drawer.Enable(true, true);

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Statics;
 
 public class CardLockView : Puzzle {
     private static float ARROW_MIN = -0.33f, ARROW_MAX = 0.33f;

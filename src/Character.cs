@@ -21,7 +21,7 @@ public class Character : BaseComponent {
 
     void HandleInventoryEvent(EventManager.InventoryEventType type, InventoryItem item)
     {
-        if (type == EventManager.InventoryEventType.Add && item.type == itemToGive && shouldEnableHintOnItemCollect) {
+        if (type == EventManager.InventoryEventType.Collect && item.type == itemToGive && shouldEnableHintOnItemCollect) {
             hintEnabled = true;
         }
     }

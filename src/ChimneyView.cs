@@ -54,6 +54,7 @@ public class ChimneyView : Puzzle {
 
 	void DoorSlidingStopped ()
 	{
+		OnComplete ();
 		glimpse.Enable (true, true);
 		pliers.Enable (true, true);
 	}

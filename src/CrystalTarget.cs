@@ -1,5 +1,4 @@
 using UnityEngine;
-using DentedPixel;
 
 public class CrystalTarget : Touchable
 {

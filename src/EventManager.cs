@@ -37,13 +37,13 @@ public class EventManager {
 	public delegate void PuzzleEvent(PuzzleEventType type, Puzzle puzzle, object data);
 	public enum PuzzleEventType{Complete}
 	public static event PuzzleEvent OnPuzzleEvent;
-	public static void FirePuzzleEvent(PuzzleEventType type, Puzzle puzzle, object data){
+	public static void FirePuzzleEvent(PuzzleEventType type, Puzzle puzzle, object data = null){
 		if (OnPuzzleEvent != null)
 			OnPuzzleEvent (type, puzzle, data);
 	}
 
 	public delegate void GestureEvent (GestureEventType type, object data); 
-	public enum GestureEventType{PinchZoomOut, BeginGesture, EndGesture, Moved}	
+	public enum GestureEventType{PinchZoomOut, BeginGesture, EndGesture, Moved, LongPress}	
 	public static event GestureEvent OnGestureEvent;
 	public static void FireGestureEvent(GestureEventType type, object data){
 		if (OnGestureEvent != null)

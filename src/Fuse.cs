@@ -108,7 +108,7 @@ public class Fuse : MonoBehaviour, IPuzzlePart
 			wires[3].Activate(flag);
 	}
 	
-	public void	ToggleWires(bool flag)
+	public void	ToggleWires(bool flag = false)
 	{
 		if (skipLeftNeighbour == false &&
 			wires[0].toggled == !flag)

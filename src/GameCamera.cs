@@ -53,7 +53,7 @@ public class GameCamera : MonoBehaviour {
 	{
 		mainCamera = cam;
 
-		if (ScaleManager.screenRatio == ScaleManager.RatioType.Iphone || ScaleManager.screenRatio == ScaleManager.RatioType.AndroidTablet) 
+		if (ScaleManager.screenRatio == ScaleManager.RatioType.Ipad || ScaleManager.screenRatio == ScaleManager.RatioType.AndroidTablet) 
 		{
 			tabletFollowDistance = Main.instance.settings.tabletFollowDistance;
 			tabletViewDistance = Main.instance.settings.tabletViewDistance;

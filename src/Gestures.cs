@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 using System;
 
 public class Gestures : MonoBehaviour {
@@ -13,12 +12,16 @@ public class Gestures : MonoBehaviour {
 
     static float zoomOutDistanceThreshold = 100f;
     static float swipeDistanceThreshold = 50f;
+    static float longPressTime = 1f;
 
     bool pinchZoomed;
     float startFingerDistance;
     float fingerDistance;
 
     float horizontalDistance;
+
+    float pressTime;
+    bool longPressed;
 
     public void Init() {
         instance = this;
@@ -39,6 +42,8 @@ public class Gestures : MonoBehaviour {
     }
 
     void UpdateGestures() {
+        UpdateLongPress();
+
         if (!inGesture && Input.touchCount == 2 && isEnabled) {
             BeginGesture();
         }else if(inGesture && Input.touchCount < 2){
@@ -52,6 +57,20 @@ public class Gestures : MonoBehaviour {
                 UpdatePinch();
             }
             UpdateSwipe();
+        }
+    }
+
+    // One finger held still for longPressTime fires LongPress once.
+    void UpdateLongPress() {
+        if (Input.touchCount != 1 || !isEnabled || Input.GetTouch(0).deltaPosition.magnitude > 5f) {
+            pressTime = 0f;
+            longPressed = false;
+            return;
+        }
+        pressTime += Time.deltaTime;
+        if (!longPressed && pressTime >= longPressTime) {
+            longPressed = true;
+            EventManager.FireGestureEvent(EventManager.GestureEventType.LongPress, null);
         }
     }
 

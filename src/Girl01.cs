@@ -1,5 +1,4 @@
 using UnityEngine;
-using Statics;
 
 public class Girl01 : Character {
     public Floatable key;

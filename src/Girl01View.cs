@@ -1,5 +1,4 @@
 using UnityEngine;
-using Statics;
 
 public class Girl01View : View {
     private static string KEY_ITEM = "key";

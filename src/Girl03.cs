@@ -1,5 +1,4 @@
 using UnityEngine;
-using Statics;
 
 public class Girl03 : Character {
     private static string DIARY_ITEM = "Diary11";

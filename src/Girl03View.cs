@@ -1,4 +1,3 @@
-using Statics;
 using UnityEngine;
 
 public class Girl03View : View {

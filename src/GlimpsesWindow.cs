@@ -50,7 +50,7 @@ public class GlimpsesWindow : BaseWindow {
 	}
 
 	void HandleMemoryEvent(EventManager.MemoryEventType type, int id) {
-		if (type == EventManager.MemoryEventType.UnlockMemory) {
+		if (type == EventManager.MemoryEventType.Collect) {
 			glimpses[id].Unlock();
 		}
 	}

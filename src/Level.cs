@@ -739,7 +739,7 @@ public class Level : MonoBehaviour, IComponentEventReceiver {
 		views[id].isEnabled = flag;
 	}
 
-	public void EnableInteractable (int id, bool flag) {
+	public void EnableInteractable (int id, bool flag = true) {
 		if (interactables == null || interactables[id] == null) {
 			return;
 		}
@@ -910,7 +910,7 @@ public class Level : MonoBehaviour, IComponentEventReceiver {
 		Transform loc = null;
 		GameObject obj = null;
 
-		if (hint == null || hint.hintType == Hint.HintType.Combined || hint.hintType == Hint.HintType.InventoryReaction) {
+		if (hint == null || hint.hintType == Hint.HintType.CombineItems || hint.hintType == Hint.HintType.InventoryReaction) {
 			return loc;
 		}
 
@@ -960,7 +960,7 @@ public class Level : MonoBehaviour, IComponentEventReceiver {
 			DeactivateHint();
 		} else if(hint.component != null && component != null && component == hint.component){
 			DeactivateHint();
-		} else if(hint.hintType == Hint.HintType.Combined){
+		} else if(hint.hintType == Hint.HintType.CombineItems){
 			if((Inventory.instance.GetSlotPositionOfType(hint.item1) == -1 || Inventory.instance.GetSlotPositionOfType(hint.item2) == -1)){
 				DeactivateHint();
 			}

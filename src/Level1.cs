@@ -1,5 +1,4 @@
 using UnityEngine;
-using AI;
 
 public class Level1 : Level
 {

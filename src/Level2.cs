@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.AI;
-using AI;
 using System;
 
 public class Level2 : Level

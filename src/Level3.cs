@@ -96,7 +96,7 @@ public class Level3 : Level
 
         switch (type)
         {
-            case EventManager.PuzzleEventType.Solved:
+            case EventManager.PuzzleEventType.Complete:
 
                 if (puzzle.id == CAGE_VIEW)
                 {

@@ -87,7 +87,7 @@ public class Level5 : Level {
     internal override void HandlePuzzleEvent(EventManager.PuzzleEventType type, Puzzle puzzle, object data)
     {
         base.HandlePuzzleEvent(type, puzzle, data);
-        if(type == EventManager.PuzzleEventType.Solve)
+        if(type == EventManager.PuzzleEventType.Complete)
         {            
             if (puzzle.id == SAFE_VIEW)
             {

@@ -142,7 +142,7 @@ public class Level8 : Level
 
 		switch (type)
 		{
-		case EventManager.PuzzleEventType.Solve:
+		case EventManager.PuzzleEventType.Complete:
 
 			if (puzzle.id == SMALL_TABLE_VIEW)
 			{

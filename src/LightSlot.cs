@@ -8,7 +8,7 @@ public class LightSlot : MonoBehaviour, IPuzzlePart {
 
     private void OnMouseDown() {
         if(Level.instance.IsPointerOverUIObject()) return;
-        Statics.Sounds.instance.Play("ClickDistinct", 0.5f, true);
+        Sounds.instance.Play("ClickDistinct", 0.5f, true);
         main.OnUpdate(this);
     }
 

@@ -1,5 +1,4 @@
 using System.Linq;
-using Statics;
 using UnityEngine;
 
 public class LightsPuzzleView : Puzzle {

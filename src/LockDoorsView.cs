@@ -1,5 +1,4 @@
 using UnityEngine;
-using Statics;
 
 public class LockDoorsView : View {
     private static string LOCK_DOOR1 = "door1", LOCK_DOOR2 = "door2";

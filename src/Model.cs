@@ -52,8 +52,9 @@ public class Model {
     }
 
     static void HandleMemoryEvent(EventManager.MemoryEventType type, int id) {
-        if (type == EventManager.MemoryEventType.Collected) {
+        if (type == EventManager.MemoryEventType.Collect) {
             memories[id] = 1;
+            UpdateTotalMemories();
         }
 
         SaveLoad.Save();

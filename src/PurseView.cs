@@ -36,7 +36,7 @@ public class PurseView : View {
     }
 
     private void BagUnlocked() {
-        Statics.Sounds.instance.Play("keyLocking", 0.5f, false);
+        Sounds.instance.Play("keyLocking", 0.5f, false);
         bagTop.Enable(true, true);
         Level.instance.EnableHint(bagTop, true);
     }

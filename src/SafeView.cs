@@ -1,5 +1,4 @@
 using System;
-using CustomExtensions;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

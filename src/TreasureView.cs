@@ -1,5 +1,4 @@
 using UnityEngine;
-using Statics;
 
 public class TreasureView : View {
     private static string KEY_TARGET = "keyTarget";

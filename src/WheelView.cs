@@ -13,9 +13,8 @@ public class WheelView : View
         if (component.componentId == WHEEL_DOOR)
         {
             LeanTween.rotateAroundLocal(component.gameObject, new Vector3(0, 0, 1), -80, 1f).setEaseOutBack();
+            Invoke("DoorOpened", 0.15f);
         }
-
-        Invoke("DoorOpened", 0.15f);
     }
 
     void DoorOpened()

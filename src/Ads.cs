@@ -1,0 +1,50 @@
+/*
+ * The game's video ads: one after each finished level, left out when remove-ads was bought, and a
+ * rewarded one the player asks for in the hints window to earn a hint point. Every ad shown ends in
+ * Game.AdComplete(success, isRewarded).
+ */
+public class Ads {
+
+	static bool inited;
+
+	public static void Init() {
+		inited = true;
+	}
+
+	public static bool AdAvailable() {
+		return inited && AdNetwork.IsReady();
+	}
+
+	/// <summary>
+	/// When no level ad can be shown the game still goes on, as after a failed ad. A rewarded ad that
+	/// can't be shown gives nothing, since AdComplete rewards every rewarded call.
+	/// </summary>
+	public static void ShowVideoAd(bool isRewarded) {
+		if ((Model.haveRemoveAds && !isRewarded) || !AdAvailable()) {
+			if (!isRewarded) {
+				Game.instance.AdComplete(false, false);
+			}
+			return;
+		}
+		AdNetwork.Show(success => Game.instance.AdComplete(success, isRewarded));
+	}
+
+	public static void ShowRewardedVideoAd() {
+		ShowVideoAd(true);
+	}
+
+	/// <summary>
+	/// Stand-in for the ad network, which is not here: an ad is always ready, and each one reports
+	/// itself as watched to the end as soon as it is shown.
+	/// </summary>
+	static class AdNetwork {
+
+		internal static bool IsReady() {
+			return true;
+		}
+
+		internal static void Show(System.Action<bool> finished) {
+			finished(true);
+		}
+	}
+}
