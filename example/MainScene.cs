@@ -1,8 +1,9 @@
 /*
  * The main scene and the five chapter scenes, built from the game's own classes and wired as the
  * scenes would wire them (inspector fields and the buttons' onClick lists). Build() creates the
- * main scene with Main first, so Main.Start runs first on the first Host.Step and does the rest.
- * RegisterChapters() registers a minimal scene per chapter build index 1-5. Tests reuse both.
+ * main scene with Main first, so Main.Start runs first on the first frame and does the rest;
+ * Start() runs that frame. RegisterChapters() registers a minimal scene per chapter build index
+ * 1-5. Tests reuse all three.
  */
 using System;
 using UnityEngine;
@@ -102,8 +103,7 @@ public static class MainScene
 	}
 
 	/// <summary>
-	/// A window whose content sits in its box's mask. The scene holds the windows active: the box
-	/// collapses its mask in Init (GlimpsesWindow.Init also needs its grid active).
+	/// A window whose content sits in its box's mask. The scene holds the windows active (see Start).
 	/// </summary>
 	static T Window<T>(string name, WindowManager manager, string backName) where T : BaseWindow
 	{
@@ -150,6 +150,25 @@ public static class MainScene
 
 		main.game = BuildGame();
 		return main;
+	}
+
+	/// <summary>
+	/// Runs the first frame, in which Main.Start initialises everything. The scene holds the
+	/// windows active (GlimpsesWindow.Init needs its grid active) and each box collapses its mask in
+	/// Init, so none shows; the stand-in screen cannot see a collapsed box, so the closed windows are
+	/// then put away as WindowManager.WindowClosed puts them away.
+	/// </summary>
+	public static void Start()
+	{
+		Host.Step();
+		WindowManager wm = main.windows;
+		if (wm.isOpen)
+			return;
+		BaseWindow[] windows = { wm.options, wm.shopWindow, wm.moreGames, wm.helpWindow, wm.creditsWindow,
+			wm.hintsWindow, wm.glimpseWindow, wm.promoPopupWindow, wm.rateUsWindow, wm.exitWindow };
+		foreach (BaseWindow window in windows)
+			window.gameObject.SetActive(false);
+		wm.gameObject.SetActive(false);
 	}
 
 	static Settings MakeSettings()
@@ -504,7 +523,8 @@ public static class MainScene
 		Game game = Make<Game>("Game");
 		game.uiCanvas = MakeCanvas("GameCanvas", game.transform);
 		game.levelUi = BuildLevelUI(game.uiCanvas.transform);
-		game.inventory = BuildInventory(game.uiCanvas.transform);
+		// The inventory goes with the HUD buttons when the HUD hides (menus, cut scenes).
+		game.inventory = BuildInventory(game.levelUi.content.transform);
 		return game;
 	}
 
@@ -605,6 +625,13 @@ public static class MainScene
 	/// Registers for build indices 1-5 a minimal chapter scene: the chapter, its content, a
 	/// GameCamera with a Camera, the player, and three levels with their ids and empty arrays.
 	/// </summary>
+	static readonly Type[] chapterTypes = { typeof(Chapter01), typeof(Chapter02), typeof(Chapter03), typeof(Chapter04), typeof(Chapter05) };
+
+	/// <summary>Levels 1..15 of the five chapters: the real LevelN classes where they exist.</summary>
+	static readonly Type[] levelTypes = { typeof(Level1), typeof(Level2), typeof(Level3), typeof(Level4), typeof(Level5),
+		typeof(Level6), typeof(Level7), typeof(Level8), typeof(Level9), typeof(Level10), typeof(Level), typeof(Level),
+		typeof(Level13), typeof(Level14), typeof(Level) };
+
 	public static void RegisterChapters()
 	{
 		for (int i = 1; i <= 5; i++)
@@ -617,15 +644,7 @@ public static class MainScene
 	public static Chapter BuildChapter(int id)
 	{
 		GameObject root = Go("Chapter0" + id);
-		Chapter chapter;
-		switch (id)
-		{
-			case 1: chapter = root.AddComponent<Chapter01>(); break;
-			case 2: chapter = root.AddComponent<Chapter02>(); break;
-			case 3: chapter = root.AddComponent<Chapter03>(); break;
-			case 4: chapter = root.AddComponent<Chapter04>(); break;
-			default: chapter = root.AddComponent<Chapter05>(); break;
-		}
+		Chapter chapter = (Chapter)root.AddComponent(chapterTypes[id - 1]);
 		chapter.id = id;
 		chapter.content = Go("content", root.transform);
 		Transform content = chapter.content.transform;
@@ -661,23 +680,7 @@ public static class MainScene
 	{
 		GameObject go = Go("Level" + levelId, content);
 		go.transform.localPosition = new Vector3(((levelId - 1) % 3 - 1) * 10f, 0f, 0f);
-		Level level;
-		switch (levelId)
-		{
-			case 1: level = go.AddComponent<Level1>(); break;
-			case 2: level = go.AddComponent<Level2>(); break;
-			case 3: level = go.AddComponent<Level3>(); break;
-			case 4: level = go.AddComponent<Level4>(); break;
-			case 5: level = go.AddComponent<Level5>(); break;
-			case 6: level = go.AddComponent<Level6>(); break;
-			case 7: level = go.AddComponent<Level7>(); break;
-			case 8: level = go.AddComponent<Level8>(); break;
-			case 9: level = go.AddComponent<Level9>(); break;
-			case 10: level = go.AddComponent<Level10>(); break;
-			case 13: level = go.AddComponent<Level13>(); break;
-			case 14: level = go.AddComponent<Level14>(); break;
-			default: level = go.AddComponent<Level>(); break;
-		}
+		Level level = (Level)go.AddComponent(levelTypes[levelId - 1]);
 		level.id = levelId;
 		level.chapterId = chapterId;
 		level.components = new BaseComponent[0];
@@ -697,6 +700,9 @@ public static class MainScene
 		level.levelCenter = Go("levelCenter", go.transform);
 		level.levelLocation = Go("levelLocation", go.transform).transform;
 
+		// Level1.Init switches hotspots 2, 4 and 8 off; their slots stay empty here.
+		if (level is Level1)
+			level.interactables = new Interactable[9];
 		// What the level's own code touches while its chapter is loaded but the level not played.
 		if (level is Level8)
 			((Level8)level).navmeshSecondFloor = Go("navmeshSecondFloor", go.transform);

@@ -27,7 +27,7 @@ public static class Program
 
 		MainScene.RegisterChapters();
 		MainScene.Build();
-		Host.Step();
+		MainScene.Start();
 
 		string line;
 		while ((line = Console.ReadLine()) != null)

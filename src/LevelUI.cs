@@ -279,16 +279,15 @@ public class LevelUI : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Resets the HUD for a level that just started: no message, arrow or back button, and the
-	/// memory row counts what this level already has (levels from 13 on have none).
+	/// Resets the HUD for a level that just started (after its Init, so the intro's skip area stays):
+	/// no message, arrow or back button, and the memory row counts what this level already has
+	/// (levels from 13 on have none).
 	/// </summary>
 	public void Clear() {
 		CancelInvoke();
 		HideMessage();
 		HideHintArrow();
 		HideBackButton();
-		ShowSkipButton(false);
-		EnableIntroSkipArea(false);
 
 		int levelId = Level.instance != null ? Level.instance.id : 0;
 		levelGlimpses.SetValue(levelId > 0 && levelId < Model.NUMBER_OF_LEVELS ? Model.GetLevelMemoryCount(levelId) : 0);

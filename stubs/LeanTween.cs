@@ -1,12 +1,10 @@
-// Stand-in for the LeanTween tweening plug-in (global LeanTween, LTDescr, LeanTweenType and the DentedPixel namespace).
+// Stand-in for the LeanTween tweening plug-in (global LeanTween, LTDescr, LeanTweenType).
 // A small working replacement written from the scripts' calls and the plug-in's documented behaviour: tweens run
 // over the stand-in frame loop (ticked from UnityEngine.Host.OnFrame) and are dropped on UnityEngine.Host.OnReset.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-
-namespace DentedPixel { }
 
 public enum LeanTweenType
 {
@@ -60,9 +58,9 @@ public class LTDescr
 		if (delay > 0f)
 		{
 			delay -= dt;
-			if (delay > 0f)
+			if (delay > 1e-5f) // float steps may leave a hair of delay
 				return false;
-			dt = -delay;
+			dt = Math.Max(0f, -delay);
 			delay = 0f;
 		}
 		if (!started)
@@ -72,7 +70,7 @@ public class LTDescr
 			onStart?.Invoke();
 		}
 		passed += dt;
-		float ratio = time > 0f ? Math.Min(passed / time, 1f) : 1f;
+		float ratio = time > 0f && passed < time - 1e-5f ? passed / time : 1f;
 		float value = apply(Ease(ease, ratio));
 		onUpdate?.Invoke(value);
 		if (ratio < 1f)
@@ -105,7 +103,7 @@ public class LTDescr
 				if (r < 0.5f) { float a = 2f * r; return a * a * ((s2 + 1f) * a - s2) / 2f; }
 				else { float b = 2f * u; return 1f - b * b * ((s2 + 1f) * b - s2) / 2f; }
 			// out to the target and back, a few shrinking swings about the start, ending at the start
-			case LeanTweenType.easePunch: return (float)(Math.Sin(r * Math.PI * 5) * u * u) * 1.23f;
+			case LeanTweenType.easePunch: return (float)(Math.Sin(r * Math.PI * 5) * Math.Exp(-7 * r) * 2.01);
 			default: return r;
 		}
 	}

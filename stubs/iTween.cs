@@ -117,7 +117,7 @@ public static class iTween
 				continue;
 			}
 			t.passed += Time.deltaTime;
-			float r = t.time > 0f ? Math.Min(t.passed / t.time, 1f) : 1f;
+			float r = t.time > 0f && t.passed < t.time - 1e-5f ? t.passed / t.time : 1f;
 			t.update(r);
 			if (r < 1f)
 				continue;

@@ -1,17 +1,33 @@
-// Test helpers: each test starts from a fresh world (engine stand-in reset, EventManager handlers
-// cleared, a new save folder) and builds what it needs as a scene would hold it.
+// Test helpers: each test starts from a fresh world, as a new start of the program would: the engine
+// stand-in reset, the game's static state back to its first values (EventManager handlers included)
+// and a new save folder. Scenes come from the example's MainScene, levels filled as a scene would.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 public abstract class GameTest : IDisposable {
+	static List<(FieldInfo field, object value)> statics;
+
 	protected GameTest() {
 		Host.Reset();
-		foreach (FieldInfo f in typeof(EventManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-			if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
+		if (statics == null) {
+			statics = new List<(FieldInfo, object)>();
+			foreach (Type t in typeof(Main).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)) {
+				RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsLiteral && !f.IsInitOnly) statics.Add((f, f.GetValue(null)));
+			}
+		}
+		foreach ((FieldInfo f, object v) in statics)
+			f.SetValue(null, v is Array a ? a.Clone() : v);
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(Application.persistentDataPath);
 	}
@@ -23,10 +39,38 @@ public abstract class GameTest : IDisposable {
 	/// <summary>Runs the frame loop for the given game time.</summary>
 	protected static void Wait(float seconds) => Host.Run(seconds);
 
-	/// <summary>A new object with the component T, under parent when given.</summary>
-	protected static T Make<T>(string name, Component parent = null) where T : Component {
-		GameObject go = new GameObject(name);
-		if (parent != null) go.transform.SetParent(parent.transform, false);
-		return typeof(T) == typeof(Transform) ? (T)(Component)go.transform : go.AddComponent<T>();
+	protected static GameObject Go(string name, Component parent = null, bool active = true) =>
+		MainScene.Go(name, parent == null ? null : parent.transform, active);
+
+	protected static T Make<T>(string name, Component parent = null) where T : Component =>
+		Go(name, parent).AddComponent<T>();
+
+	/// <summary>Taps the active object called name, as the player would.</summary>
+	protected static void Tap(string name) {
+		Assert.True(Host.Tap(Host.FindActive(name)), "nothing to tap: " + name);
+		Wait(0.1f);
+	}
+
+	/// <summary>A saved game (no intro), then the main scene and chapter scenes as the start builds them.</summary>
+	protected static Main Start(int lastCompleteLevel = 0, int startLevel = 0, Action<Level> build = null) {
+		Model.lastCompleteLevel = lastCompleteLevel;
+		SaveLoad.Save();
+		Model.lastCompleteLevel = 0;
+		MainScene.RegisterChapters();
+		if (build != null) {
+			int chapter = ChapterManager.GetChapterFromLevel(startLevel);
+			SceneManager.RegisterBuilder(chapter, () => build(MainScene.BuildChapter(chapter).levels[(startLevel - 1) % 3]));
+		}
+		Main main = MainScene.Build();
+		main.startLevel = startLevel;
+		Wait(3f);
+		return main;
+	}
+
+	/// <summary>Starts the game straight into level id, its objects added by build before the chapter starts.</summary>
+	protected static T Play<T>(int id, Action<T> build = null) where T : Level {
+		Start(13, id, l => build?.Invoke((T)l));
+		Assert.Equal(id, Level.instance.id);
+		return (T)Level.instance;
 	}
 }

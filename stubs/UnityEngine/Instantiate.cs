@@ -92,6 +92,15 @@ namespace UnityEngine
 			to.AfterClone();
 		}
 
+		// As Unity's serializer does, a script's serialized arrays and lists start empty, not null.
+		internal static void FillEmptyArrays(Component c)
+		{
+			for (Type t = c.GetType(); t != null && t.Assembly != engine; t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(Fields))
+					if (Serialized(f) && f.GetValue(c) == null && (f.FieldType.IsArray || f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)))
+						f.SetValue(c, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType));
+		}
+
 		static bool Serialized(FieldInfo f) =>
 			!f.IsStatic && !f.IsInitOnly && !f.IsLiteral && !f.IsDefined(typeof(NonSerializedAttribute), false) &&
 			(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && SerializableType(f.FieldType);

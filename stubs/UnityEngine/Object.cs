@@ -185,6 +185,7 @@ namespace UnityEngine
 				}
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.go = this;
+			Cloner.FillEmptyArrays(c);
 			components.Add(c);
 			c.Refresh();
 			return c;
