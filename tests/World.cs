@@ -63,6 +63,7 @@ public abstract class GameTest : IDisposable {
 		}
 		Main main = MainScene.Build();
 		main.startLevel = startLevel;
+		MainScene.Start();
 		Wait(3f);
 		return main;
 	}
