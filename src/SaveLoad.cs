@@ -52,9 +52,8 @@ public class SaveLoad {
 				// The binder accepts only the GameData type name and throws on anything else. The
 				// empty catch below then leaves data unchanged.
 				bf.Binder = new GameDataBinder ();
-				FileStream file = File.Open (Application.persistentDataPath + fileName, FileMode.Open);
-				data = (GameData)bf.Deserialize (file);
-				file.Close ();
+				using (FileStream file = File.Open (Application.persistentDataPath + fileName, FileMode.Open))
+					data = (GameData)bf.Deserialize (file);
 			}
 		}
 		catch (Exception) {

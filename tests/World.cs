@@ -70,6 +70,7 @@ public abstract class GameTest : IDisposable {
 
 	/// <summary>Starts the game straight into level id, its objects added by build before the chapter starts.</summary>
 	protected static T Play<T>(int id, Action<T> build = null) where T : Level {
+		Model.adClicked = true; // no promo popup over the level
 		Start(13, id, l => build?.Invoke((T)l));
 		Assert.Equal(id, Level.instance.id);
 		return (T)Level.instance;

@@ -239,9 +239,15 @@ namespace UnityEngine
 		static void SendMouse(GameObject go, string message)
 		{
 			if (go == null || !go.activeInHierarchy) return;
-			PointAt(go);
+			Collider hit = go.GetComponent<Collider>();
+			if (hit != null && !hit.enabled) return; // a switched-off collider takes no taps
+			if (message == "OnMouseDown") PointAt(go); // the pointer stays where it was let go
+			// Input is handled inside a frame: what it destroys goes at the end of the next Step, as in Unity.
+			bool outside = !inStep;
+			inStep = true;
 			foreach (Component c in go.components.ToArray())
 				if (c is MonoBehaviour mb && mb.isActiveAndEnabled && !mb.destroyed) Messages.Send(mb, message);
+			if (outside) inStep = false;
 		}
 
 		public static void MouseDown(GameObject go) => SendMouse(go, "OnMouseDown");
@@ -253,8 +259,11 @@ namespace UnityEngine
 			UI.Button button = go.GetComponent<UI.Button>();
 			if (button != null && button.isActiveAndEnabled && button.interactable)
 			{
+				bool outside = !inStep;
+				inStep = true;
 				try { button.onClick.Invoke(); }
 				catch (Exception e) { Report(e); }
+				if (outside) inStep = false;
 				return true;
 			}
 			bool handled = go.components.Exists(c => c is MonoBehaviour mb && mb.isActiveAndEnabled &&

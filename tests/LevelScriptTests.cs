@@ -1,0 +1,578 @@
+// The level scripts (J135-J146, J32): each LevelN started through its chapter, its steps driven by
+// its puzzles, components and inventory as the scene holds them.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Analytics;
+using UnityEngine.UI;
+using Xunit;
+
+public class LevelScriptTests : GameTest {
+	static bool Tracked(string name) => Analytics.events.Any(e => e.name == name);
+
+	static GameObject G(Component l, string name, bool active = true) => Go(name, l, active);
+
+	/// <summary>View id of level l (its index in views; other places hold plain views), with its pose camera.</summary>
+	static T V<T>(Level l, int id, string name = null) where T : View {
+		if (l.views.Length <= id) {
+			View[] views = new View[id + 1];
+			l.views.CopyTo(views, 0);
+			for (int i = l.views.Length; i < id; i++)
+				views[i] = V<View>(l, i, "view" + i, views);
+			l.views = views;
+		}
+		return V<T>(l, id, name ?? typeof(T).Name, l.views);
+	}
+
+	static T V<T>(Level l, int id, string name, View[] views) where T : View {
+		T view = Make<T>(name, l);
+		view.id = id;
+		view.camera = Make<Camera>("pose", view);
+		view.camera.enabled = false;
+		view.camera.transform.localPosition = new Vector3(0f, 0f, -5f);
+		return (T)(views[id] = view);
+	}
+
+	/// <summary>A touchable named as the script looks it up, telling its listeners (Normal: a tap is its action).</summary>
+	static Touchable T(Component parent, string name, Component listener, Touchable.TouchableType type = Touchable.TouchableType.Normal) {
+		Touchable t = Make<Touchable>(name, parent);
+		t.touchableType = type;
+		t.listeners = new[] { listener.gameObject };
+		return t;
+	}
+
+	/// <summary>Hotspot index of level l (with its collider); exits are ExitInteractables.</summary>
+	static Interactable I(Level l, int index, string name, bool exit = false) {
+		Interactable ia = exit ? Make<ExitInteractable>(name, l) : Make<Interactable>(name, l);
+		ia.gameObject.AddComponent<BoxCollider>();
+		ia.canTeleport = true;
+		if (l.interactables.Length <= index)
+			System.Array.Resize(ref l.interactables, index + 1);
+		return l.interactables[index] = ia;
+	}
+
+	/// <summary>Drags a dial round its centre by degrees (counterclockwise positive), then lets go.</summary>
+	static void Turn(Component dial, float degrees) {
+		Host.MouseDown(dial.gameObject);
+		Vector3 c = Input.mousePosition;
+		for (float a = 0; Mathf.Abs(a) <= Mathf.Abs(degrees); a += Mathf.Sign(degrees) * 30f) {
+			Input.mousePosition = c + 100f * new Vector3(Mathf.Cos(a * Mathf.Deg2Rad), Mathf.Sin(a * Mathf.Deg2Rad), 0f);
+			Host.Step();
+		}
+		Wait(1f);
+		Host.MouseUp(dial.gameObject);
+	}
+
+	/// <summary>What chapter 1's earlier levels show in their solved state.</summary>
+	static void Chapter1Props(Level l) {
+		Level[] levels = l.transform.parent.parent.GetComponent<Chapter>().levels;
+		Level1 one = (Level1)levels[0];
+		one.bars = new[] { G(one, "bar") };
+		one.bigStone = G(one, "bigStone");
+		one.smallStone = G(one, "smallStone");
+		Level2 two = (Level2)levels[1];
+		two.leftDoor = G(two, "leftDoor");
+		two.rightDoor = G(two, "rightDoor");
+	}
+
+	static void Level3Props(Level3 l) {
+		Chapter1Props(l);
+		l.interactables = new Interactable[9];
+		l.helmet = G(l, "diverHelmet");
+		l.bubbleParticles = G(l, "bubbles");
+		l.water = G(l, "water");
+	}
+
+	static void Set(object o, string field, object value) =>
+		o.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(o, value);
+
+	[Fact]
+	public void Level14IntroAdvancesAndSkips() { // J146
+		Level14 level = Play<Level14>(14);
+		Assert.True(level.helicopter.activeSelf);
+		Wait(13f);
+		Assert.Contains("\n\n", Host.FindActive("introText").GetComponent<Text>().text);
+		Wait(3f);
+		Tap("introButton");
+		Wait(2f);
+		Assert.True(level.sweeper.activeSelf);
+		Assert.True(level.hazard3.activeSelf);
+		Wait(2f);
+		Tap("introSkipArea");
+		Tap("skipButton");
+		Wait(3f);
+		Assert.Equal(1, Chapter.instance.id);
+		Assert.True(MainScene.main.mainMenu.shown);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void Level13MachineEndsInTheFinalOutro() { // J145
+		Level13 level = Play<Level13>(13, l => {
+			CentralMachineView machine = V<CentralMachineView>(l, 6 - 1);
+			Text[] texts = new Text[5];
+			for (int i = 0; i < 5; i++) {
+				T(machine, i == 0 ? "TubeUseTarget" : "TubeUseTarget (" + i + ")", machine);
+				Set(machine, "tubeObj" + (i + 1), G(l, "tube" + i, false));
+				texts[i] = Make<Text>("tubeText" + i, machine);
+			}
+			Set(machine, "tubeTexts", texts);
+			l.playerObj = G(l, "playerObj");
+			l.playerShadow = G(l, "playerShadow");
+			l.sweeperObj = G(l, "sweeper", false);
+			l.monitorGraph = G(l, "monitorGraph", false);
+			l.sweeperParticles = G(l, "sweeperParticles", false);
+			l.introCamera2 = Make<Animator>("introCamera2", l).gameObject;
+			l.introCamera2.SetActive(false);
+			l.hazard1 = Make<Animator>("hazard1", l);
+			l.hazard2 = Make<Animator>("hazard2", l);
+			l.hazard3 = G(l, "hazard3", false);
+			l.hazard4 = G(l, "hazard4", false);
+			l.rfWave = Make<RadioFrequency>("wave", l);
+			l.rfWave.lr = l.rfWave.gameObject.AddComponent<LineRenderer>();
+		});
+		for (int i = 0; i < 5; i++)
+			Tap(i == 0 ? "TubeUseTarget" : "TubeUseTarget (" + i + ")");
+		Wait(10f);
+		Assert.True(level.sweeperObj.activeSelf);
+		Assert.True(level.introCamera2.activeSelf);
+		Tap("introButton");
+		Wait(16f);
+		Assert.Equal(0f, level.rfWave.targetAmplitude);
+		Assert.False(level.introCamera2.activeSelf);
+		Tap("introButton");
+		Wait(1f);
+		Assert.True(Tracked("LevelComplete_13"));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void Level1TutorialStonesCrankPadlockAndExit() { // J135
+		Level1 level = Play<Level1>(1, l => {
+			l.tutorial = Make<Tutorial>("tutorial", l);
+			l.walkSpot = Make<Interactable>("walkSpot", l);
+			l.walkSpot.gameObject.AddComponent<BoxCollider>();
+			l.walkSpot.canTeleport = true;
+			I(l, 4, "handleSpot");
+			I(l, 2, "screwSpot");
+			I(l, 8, "exit", true);
+			StoneView stones = V<StoneView>(l, 3);
+			stones.stones = Enumerable.Range(0, 8).Select(i => Make<MeshRenderer>("stone" + i, stones).gameObject.AddComponent<StoneCube>()).ToArray();
+			HandleView crank = V<HandleView>(l, 6);
+			crank.handleUsed = Make<Rotator>("handleUsed", crank);
+			crank.handleUsed.minAngle = -900f;
+			crank.handleUsed.listeners = new[] { crank.gameObject };
+			crank.handlePlace = G(l, "handlePlace");
+			crank.handleStone = G(l, "handleStone");
+			DoorLockView padlock = V<DoorLockView>(l, 7);
+			T(padlock, "padlockBody", padlock);
+			padlock.key = T(padlock, "key", padlock).gameObject;
+			padlock.key.GetComponent<Touchable>().destroyAfterAction = false;
+			padlock.padlock = G(l, "padlock");
+			padlock.padlockHandle = G(l, "padlockHandle");
+			V<View>(l, 8).isCutScene = true;
+			V<View>(l, 9).isCutScene = true;
+			l.views[8].duration = l.views[9].duration = 2f;
+			l.bigStone = G(l, "bigStone");
+			l.smallStone = G(l, "smallStone");
+			l.door = G(l, "door");
+			l.bars = new[] { G(l, "bar") };
+			l.stoneParticles = Make<ParticleSystem>("stoneParticles", l);
+			l.handleStone = Make<Touchable>("handleStone", l);
+			l.yellowGlimpse = Make<Touchable>("yellowGlimpse", l);
+			l.corkscrew = Make<Touchable>("corkscrew", l);
+		});
+		Wait(1f);
+		Assert.True(level.tutorial.active);
+		Assert.NotNull(Host.FindActive("tutorialBox"));
+		Tap("walkSpot");
+		Assert.False(level.tutorial.active);
+
+		level.OpenView(3);
+		Wait(2f);
+		Assert.True(level.SkipPuzzle());
+		Wait(4f);
+		Assert.True(level.interactables[4].isEnabled);
+		Wait(7f);
+		Assert.Equal(1.4f, level.bigStone.transform.localPosition.z, 2);
+
+		level.OpenView(6);
+		Wait(2f);
+		Turn(level.views[6].GetComponent<HandleView>().handleUsed, -1000f);
+		Wait(3f);
+		Assert.Equal(9, level.playerAgent.areaMask);
+		Assert.True(level.interactables[2].isEnabled);
+		Wait(6f);
+
+		level.OpenView(7);
+		Wait(2f);
+		Tap("padlockBody");
+		Wait(1f);
+		Tap("key");
+		Wait(4f);
+		Assert.Equal(521, level.playerAgent.areaMask);
+		Tap("exit");
+		Wait(1f);
+		Assert.True(Tracked("LevelComplete_1"));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void ChapterShowsEarlierLevelsSolved() { // J32
+		Play<Level3>(3, Level3Props);
+		Level[] levels = Chapter.instance.levels;
+		Assert.Equal(-3.55f, ((Level1)levels[0]).bars[0].transform.localPosition.y, 2);
+		Assert.Equal(1.4f, ((Level1)levels[0]).bigStone.transform.localPosition.z, 2);
+		Assert.Equal(-0.8f, ((Level2)levels[1]).leftDoor.transform.localPosition.z, 2);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void Level2StairsShaftTableAndHelmetExit() { // J136
+		Level2 level = Play<Level2>(2, l => {
+			Chapter1Props(l);
+			l.interactables = new Interactable[10];
+			PuzzleCircleView cylinder = V<PuzzleCircleView>(l, 0);
+			cylinder.playerHelmet = G(l, "playerHelmet");
+			cylinder.circlePiece = G(l, "circlePiece");
+			cylinder.circles = new[] { Make<StoneCircle>("circle", cylinder) };
+			ShaftView shaft = V<ShaftView>(l, 1);
+			Rotator hatch = Make<Rotator>("hatch (1)", shaft);
+			hatch.minAngle = -900f;
+			hatch.listeners = new[] { shaft.gameObject };
+			shaft.hatch = hatch;
+			shaft.openCloseUpViewTarget = Make<Touchable>("closeUp", shaft);
+			T(l, "hatchCap", shaft).listeners = new[] { shaft.gameObject, l.gameObject };
+			LockView tableLock = V<LockView>(l, 4);
+			tableLock.lockNumbers = Enumerable.Range(1, 4).Select(i => Make<LockNumber>("lockRotator00" + i, tableLock)).ToArray();
+			V<View>(l, 7).isCutScene = true;
+			l.views[7].duration = 2f;
+			I(l, 7, "exit", true).reactionType = Interactable.ReactionType.Exit;
+			Touchable helmet = T(l, "helmet", l, Touchable.TouchableType.Pickable);
+			helmet.itemId = "Helmet02";
+			l.helmet = G(l, "helmetWorn", false);
+			l.hatch = hatch.gameObject;
+			l.levelOneShadowHider = G(l, "shadowHider");
+			l.stairs = new[] { G(l, "stair") };
+			l.stones = new ParticleSystem[0];
+			l.playerModel = G(l, "playerModel");
+			l.playerMesh = G(l, "playerMesh");
+			l.gemUsed = G(l, "gemUsed");
+			l.endLadderBottom = G(l, "ladderBottom").transform;
+			l.helmetReactor = l.boy = l.tableLock = l.tablePhoto = l.gem = l.glimpseTable = Make<Touchable>("reactor", l);
+		});
+		level.OpenView(0);
+		Wait(2f);
+		level.SkipPuzzle();
+		Wait(2f);
+		Assert.Equal(112, level.playerAgent.areaMask);
+		Wait(4f);
+		Tap("hatchCap");
+		Wait(3f);
+		Turn(level.hatch.GetComponent<Rotator>(), -1000f);
+		Wait(3f);
+		Assert.True(level.interactables[7].isEnabled);
+		level.OpenView(4);
+		Wait(2f);
+		level.SkipPuzzle();
+		Wait(4f);
+		Assert.Equal(-0.8f, level.leftDoor.transform.localPosition.z, 2);
+		Tap("exit");
+		Wait(5f);
+		Assert.False(Tracked("LevelComplete_2"));
+		Tap("helmet");
+		Wait(2f);
+		Tap("Helmet02");
+		Assert.True(level.helmet.activeSelf);
+		Tap("exit");
+		Wait(5f);
+		Assert.True(Tracked("LevelComplete_2"));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void Level3PropellerOpensTheSubmarineWhichLeaves() { // J137
+		Level3 level = Play<Level3>(3, l => {
+			Level3Props(l);
+			PropellerView engine = V<PropellerView>(l, 6);
+			engine.targets = new[] { "engine", "enginePropeller", "propeller", "nut", "wrench" }.Select(n => T(engine, n + "Target", engine)).ToArray();
+			engine.engine = G(engine, "engine", false);
+			engine.propeller = G(engine, "propeller", false);
+			engine.nut = G(engine, "nut");
+			engine.wrench = Make<MeshRenderer>("wrenchUsed", engine).gameObject.AddComponent<Rotator>();
+			engine.wrench.minAngle = -1080f;
+			engine.wrench.listeners = new[] { engine.gameObject };
+			V<View>(l, 8).isCutScene = l.views[8].isFinal = true;
+			I(l, 8, "exit", true);
+			l.playerModel = G(l, "playerModel");
+			l.bolt = G(l, "bolt");
+			l.submarineHatch = G(l, "submarineHatch");
+			l.submarine = Make<Animator>("submarine", l);
+			l.submarine.enabled = false;
+			l.submarineParts = new Renderer[0];
+		});
+		level.OpenView(6);
+		Wait(2f);
+		Tap("enginePropellerTarget");
+		Wait(2f);
+		Turn(level.views[6].GetComponent<PropellerView>().wrench, -1200f);
+		Wait(4f);
+		Assert.True(level.interactables[8].isEnabled);
+		Tap("exit");
+		Wait(6f);
+		Assert.True(level.water.activeSelf);
+		Tap("introButton");
+		Wait(4f);
+		Assert.True(level.submarine.enabled);
+		Wait(4f);
+		Assert.True(Tracked("LevelComplete_3"));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void Level10PatrolKeypadDoorAndExit() { // J144
+		Level10 level = Play<Level10>(10, l => {
+			l.interactables = new Interactable[14];
+			I(l, 12, "exit", true);
+			KeypadView keypad = V<KeypadView>(l, 9);
+			keypad.numbers = new KeypadNumber[0];
+			V<View>(l, 14).isCutScene = true;
+			l.views[14].duration = 2f;
+			V<View>(l, 15).isCutScene = l.views[15].isFinal = true;
+			l.floorExtender1 = G(l, "floorExtender1");
+			l.floorExtender2 = G(l, "floorExtender2");
+			l.floorExtenderCollider1 = Make<BoxCollider>("floorCollider1", l);
+			l.floorExtenderCollider2 = Make<BoxCollider>("floorCollider2", l);
+			l.barman = Make<Animator>("barman", l);
+			l.barmanCharacter = l.barman.gameObject.AddComponent<Barman>();
+			l.nachosBlock = Make<Touchable>("nachosBlock", l);
+			l.door = G(l, "door");
+			l.endLevelTransform = G(l, "endLevel").transform;
+		});
+		Wait(11f);
+		Assert.False(level.nachosBlock.isEnabled);
+		level.OpenView(9);
+		Wait(2f);
+		level.SkipPuzzle();
+		Wait(4f);
+		Assert.True(level.interactables[12].isEnabled);
+		Tap("exit");
+		Wait(3f);
+		Assert.True(Tracked("LevelComplete_10"));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void Level4PlankTilesAndElevatorUp() { // J138
+		Level4 level = Play<Level4>(4, l => {
+			l.interactables = new Interactable[9];
+			I(l, 1, "woodenBarSpot");
+			I(l, 2, "chimneySpot");
+			I(l, 7, "elevatorSpot");
+			V<View>(l, 9).isCutScene = true;
+			l.views[9].duration = 5f;
+			T(l, "woodenBarTarget", l);
+			l.tilesTarget = T(l, "tilesTarget", l);
+			l.tilesTarget.destroyAfterAction = l.tilesTarget.disableAfterAction = false;
+			l.levelPointLights = new GameObject[0];
+			l.platform = G(l, "platform");
+			l.elevator = G(l, "elevator");
+			l.roofTiles1Used = G(l, "roofTiles1Used", false);
+			l.roofTiles2Used = G(l, "roofTiles2Used", false);
+			l.girl = G(l, "girl");
+			l.cog1 = G(l, "cog1");
+			l.cog2 = G(l, "cog2");
+			l.lever = G(l, "lever");
+			l.chimneyLockSlider1 = l.chimneyLockSlider2 = l.metalSlider = l.elevatorSlider = Make<Slider>("slider", l);
+		});
+		Tap("woodenBarTarget");
+		Assert.Equal(57, level.playerAgent.areaMask);
+		Assert.True(level.interactables[2].isEnabled);
+		Tap("tilesTarget");
+		Tap("tilesTarget");
+		Wait(5f);
+		Assert.Equal(9.369f, level.elevator.transform.localPosition.y, 2);
+		Assert.True(level.interactables[7].isEnabled);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void Level5SafeLadderAndExit() { // J139
+		Level5 level = Play<Level5>(5, l => {
+			l.interactables = new Interactable[16];
+			I(l, 15, "exit", true);
+			SafeView safe = V<SafeView>(l, 5);
+			safe.pins = new LockPin[0];
+			safe.wheel = Make<Rotator>("safePuzzleRotator", safe);
+			V<View>(l, 8);
+			T(l, "ladderTarget", l);
+			l.safeTouch = Make<Touchable>("safeTouch", l);
+			l.goldBarTouch = Make<Touchable>("goldBar", l);
+			l.goldBarTouch.isEnabled = false;
+			l.paper1 = Make<Slider>("paper1", l);
+			l.safeBars = new[] { G(l, "safeBar") };
+			l.safeDoor = G(l, "safeDoor");
+			l.elevator = G(l, "elevator");
+			l.hideMeObj = G(l, "hideMe");
+			l.levelPointLights = new GameObject[0];
+		});
+		level.OpenView(5);
+		Wait(2f);
+		level.SkipPuzzle();
+		Wait(5f);
+		Assert.True(level.goldBarTouch.isEnabled);
+		Assert.Equal(6, level.safeTouch.viewId);
+		Tap("ladderTarget");
+		Wait(2f);
+		Tap("exit");
+		Wait(1f);
+		Assert.True(Tracked("LevelComplete_5"));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void Level7CubesCubeLockAndEndWalk() { // J141
+		Level7 level = Play<Level7>(7, l => {
+			l.interactables = new Interactable[14];
+			I(l, 13, "exit", true);
+			CubeLockView cubeLock = l.cubeLockView = V<CubeLockView>(l, 11);
+			cubeLock.symbols = Make<Rotator>("wheel", cubeLock);
+			cubeLock.symbols.snapAngles = new float[6];
+			cubeLock.combo = new int[4];
+			V<View>(l, 17).isCutScene = l.views[17].isFinal = true;
+			l.items = new[] { "Cube0107", "Cube0207", "Cube0307", "Cube0407" };
+			l.cubes = l.items.Select(id => G(l, id + "Key", false)).ToArray();
+			cubeLock.cubes = l.cubes.Select(c => c.AddComponent<CubeKey>()).ToArray();
+			l.cubePlaceTargets = new[] { 2, 4, 3, 1 }.Select(i => T(l, "cubeTarget" + i, l)).ToArray();
+			for (int i = 0; i < 4; i++)
+				l.cubePlaceTargets[i].itemId = l.items[i];
+			l.cubeLockHex = Make<Rotator>("cubeLockHex", l);
+			l.doorBlocker1 = G(l, "doorBlocker1");
+			l.doorBlocker2 = G(l, "doorBlocker2");
+			l.doorBlock = G(l, "doorBlock");
+			l.leftDoor = G(l, "leftDoor");
+			l.rightDoor = G(l, "rightDoor");
+			l.endTargetTransform = G(l, "endTarget").transform;
+		});
+		foreach (int i in new[] { 2, 4, 3, 1 }) {
+			Tap("cubeTarget" + i);
+			Wait(0.2f);
+		}
+		Assert.True(level.cubes.All(c => c.activeSelf));
+		level.OpenView(11);
+		Wait(2f);
+		level.SkipPuzzle();
+		Wait(3f);
+		Assert.True(level.interactables[13].isEnabled);
+		Assert.True(level.doorBlocker1.activeSelf);
+		Tap("exit");
+		Wait(3f);
+		Assert.False(Tracked("LevelComplete_7"));
+		Wait(2f);
+		Assert.True(Tracked("LevelComplete_7"));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void Level8GongMonksCubeLockAndLadder() { // J142 (and J32: chapter 3 shows level 7 solved)
+		Level8 level = Play<Level8>(8, l => {
+			Level7 seven = (Level7)l.transform.parent.parent.GetComponent<Chapter>().levels[0];
+			seven.monkRobe = seven.chestLidBar = seven.chestLid = seven.greenCrystal = seven.greenGlimpse = seven.purpleGlimpse = G(seven, "solvedProp");
+			seven.statue = Make<Floatable>("statue", seven).gameObject;
+			seven.stoneHolderDoors = new[] { G(seven, "holderDoor") };
+			l.interactables = new Interactable[12];
+			I(l, 11, "exit", true);
+			CubeLockView cubeLock = l.cubeLockView = V<CubeLockView>(l, 9);
+			cubeLock.symbols = Make<Rotator>("wheel", cubeLock);
+			cubeLock.symbols.snapAngles = new float[6];
+			cubeLock.combo = new[] { 1 };
+			cubeLock.cubes = new[] { Make<CubeKey>("cube", cubeLock) };
+			V<View>(l, 16).isCutScene = V<View>(l, 17).isCutScene = true;
+			l.views[16].duration = l.views[17].duration = 3f;
+			V<View>(l, 18).isCutScene = l.views[18].isFinal = true;
+			T(l, "gongTarget", l);
+			l.ringTarget = T(l, "ringTarget", l);
+			l.monks = Enumerable.Range(0, 3).Select(i => Make<Animator>("monk" + i, l).gameObject.AddComponent<Jump>().gameObject.AddComponent<Character>()).ToArray();
+			l.monkObjects = new GameObject[0];
+			l.firstFloorInteractables = l.secondFloorInteractables = new Interactable[0];
+			l.level7NavMesh = l.level7ExitLight = l.level7DarkMesh = l.roof = l.doorBlocker = l.doorBlock = G(l, "prop");
+			l.entranceleftDoor = l.entrancerightDoor = l.leftDoor = l.rightDoor = G(l, "door");
+			l.secondFloorObj = l.level8FloorExtender = G(l, "secondFloor");
+			l.secondFloorCollider = Make<MeshCollider>("secondFloorCollider", l);
+			l.level8FloorExtenderCollider = Make<BoxCollider>("floorExtender", l);
+			l.playerMesh = G(l, "playerMesh");
+			l.endLadderBottomTransform = G(l, "ladderBottom").transform;
+		});
+		Assert.Equal(-100f, Mathf.DeltaAngle(0f, ((Level7)Chapter.instance.levels[0]).stoneHolderDoors[0].transform.localEulerAngles.z), 1);
+		Tap("gongTarget");
+		Wait(5f);
+		Assert.Equal("CupTea08", level.monks[1].itemToGive);
+		Assert.True(level.monks[1].GetComponent<Animator>().GetBool("gongHit"));
+		Wait(2f);
+		Tap("ringTarget");
+		level.OpenView(9);
+		Wait(2f);
+		level.SkipPuzzle();
+		Wait(5f);
+		Assert.Equal(56, level.playerAgent.areaMask);
+		Assert.True(level.interactables[11].isEnabled);
+		Tap("exit");
+		Wait(5f);
+		Assert.True(Tracked("LevelComplete_8"));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void Level9WheelGreenColumnAndBoatOutro() { // J143
+		Level9 level = Play<Level9>(9, l => {
+			l.interactables = new Interactable[17];
+			I(l, 16, "exit", true);
+			Rotator wheel = Make<Rotator>("wheel", l);
+			wheel.maxAngle = 90f;
+			wheel.listeners = new[] { l.gameObject };
+			SliderView green = V<SliderView>(l, 14);
+			green.hasBlockedLines = false;
+			green.sliderButton = Make<SliderButton>("sliderButton", green);
+			green.endPositionTransform = G(green, "end").transform;
+			foreach (int i in new[] { 16, 22, 23 })
+				V<View>(l, i).isCutScene = true;
+			l.views[16].duration = l.views[22].duration = 2f;
+			l.views[23].isFinal = true;
+			T(l, "pilonGreenExtrude", l);
+			l.columns = Enumerable.Range(0, 3).Select(i => Make<UnityEngine.AI.NavMeshObstacle>("column" + i, l).gameObject.AddComponent<Column>()).ToArray();
+			foreach (Column c in l.columns)
+				c.extrude = G(c, "extrude");
+			l.navMeshColliders = Enumerable.Range(0, 3).Select(i => Make<MeshCollider>("navMesh" + i, l)).ToArray();
+			l.sliderPuzzleTouches = new BaseComponent[0];
+			l.sliderPuzzle3Interactable = I(l, 14, "slider3Spot");
+			l.puzzleDoors = new[] { G(l, "door0"), G(l, "door1") };
+			l.doorsPosition = new[] { Vector3.one, Vector3.one };
+			l.level7ExitLight = l.level8ExitLight = l.blocker = l.waterWheel = l.playerModel = l.playerShadow = G(l, "prop");
+			l.boat = G(l, "boat");
+			l.boatGirl = G(l, "boatGirl", false);
+			l.boatParts = new[] { Make<MeshRenderer>("boatPart", l).gameObject };
+			l.boatmanObj = l.boatGirlObj = Make<SkinnedMeshRenderer>("boatman", l).gameObject;
+			l.boatmanPoleObj = Make<MeshRenderer>("pole", l).gameObject;
+			l.monkBoat = Make<Animator>("monkBoat", l);
+		});
+		Turn(Host.FindActive("wheel").GetComponent<Rotator>(), 100f);
+		Wait(10f);
+		Assert.Equal(Vector3.one, level.puzzleDoors[0].transform.localPosition);
+		level.OpenView(14);
+		Wait(2f);
+		level.SkipPuzzle();
+		Wait(5f);
+		Assert.False(level.sliderPuzzle3Interactable.isEnabled);
+		Tap("pilonGreenExtrude");
+		Wait(2f);
+		Assert.True(level.navMeshColliders[2].enabled);
+		Assert.True(level.interactables[16].isEnabled);
+		Tap("exit");
+		Wait(6f);
+		Assert.True(level.boatGirl.activeSelf);
+		Tap("introButton");
+		Wait(7f);
+		Assert.True(level.monkBoat.GetBool("row"));
+		Assert.True(Tracked("LevelComplete_9"));
+		Assert.Empty(Host.errors);
+	}
+}
