@@ -64,15 +64,14 @@ public class CharacterTests : GameTest {
 		Character npc = null;
 		Play<Level>(11, l => {
 			npc = Npc<Character>(l, "npc");
-			npc.componentId = "tutorial";
-			npc.state = 1;
+			npc.componentId = "fisherman";
 			npc.itemToGive = "Key01";
 		});
 		var system = new List<EventManager.SystemEventType>();
 		EventManager.OnSystemEvent += (t, d) => system.Add(t);
 		Tap("npc");
 		Wait(1f);
-		Assert.Equal("Tap the ground to walk there.", LevelUI.instance.textBox.textfield.text);
+		Assert.Equal("I could really use something to drink.", LevelUI.instance.textBox.textfield.text);
 		Assert.NotNull(Host.FindActive("messageBox"));
 		Assert.False(npc.hintEnabled);
 		Assert.Equal(new[] { BaseComponent.ComponentEventType.Action }, ear.heard);

@@ -82,6 +82,7 @@ public class LevelScriptTests : GameTest {
 		l.water = G(l, "water");
 	}
 
+	/// <summary>A private serialized field, set as the scene sets it.</summary>
 	static void Set(object o, string field, object value) =>
 		o.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(o, value);
 
@@ -108,7 +109,7 @@ public class LevelScriptTests : GameTest {
 	[Fact]
 	public void Level13MachineEndsInTheFinalOutro() { // J145
 		Level13 level = Play<Level13>(13, l => {
-			CentralMachineView machine = V<CentralMachineView>(l, 6 - 1);
+			CentralMachineView machine = V<CentralMachineView>(l, 5);
 			Text[] texts = new Text[5];
 			for (int i = 0; i < 5; i++) {
 				T(machine, i == 0 ? "TubeUseTarget" : "TubeUseTarget (" + i + ")", machine);
@@ -563,7 +564,7 @@ public class LevelScriptTests : GameTest {
 		Wait(5f);
 		Assert.False(level.sliderPuzzle3Interactable.isEnabled);
 		Tap("pilonGreenExtrude");
-		Wait(2f);
+		Wait(4f);
 		Assert.True(level.navMeshColliders[2].enabled);
 		Assert.True(level.interactables[16].isEnabled);
 		Tap("exit");
@@ -573,6 +574,60 @@ public class LevelScriptTests : GameTest {
 		Wait(7f);
 		Assert.True(level.monkBoat.GetBool("row"));
 		Assert.True(Tracked("LevelComplete_9"));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void Level6GateMachinePlatformAndCarOutro() { // J140
+		Level6 level = Play<Level6>(6, l => {
+			l.interactables = new Interactable[28];
+			I(l, 27, "exit", true);
+			MachineView machine = V<MachineView>(l, 19);
+			T(machine, "fuseTarget", machine).targetObject = G(machine, "fuse");
+			machine.litLights = new Blinkable[0];
+			machine.machineLights = new MachineLight[0];
+			machine.greenLightsLit = machine.greenLightsUnlit = Enumerable.Range(0, 4).Select(i => G(machine, "green" + i)).ToArray();
+			foreach (int i in new[] { 24, 25 })
+				V<View>(l, i).isCutScene = true;
+			l.views[24].duration = 2f;
+			l.views[25].isFinal = true;
+			l.doorsView = V<DoorsView>(l, 3);
+			l.doorsView.curtainInteractable = I(l, 4, "curtainSpot");
+			T(l, "gateTarget", l);
+			l.gateKeyUsedTarget = T(l, "gateKeyUsed", l);
+			l.gateKeyUsedTarget.destroyAfterAction = false;
+			l.gateKeyUsed = l.gateKeyUsedTarget.gameObject;
+			l.gateKeyUsed.SetActive(false);
+			l.metalDetectorPathTransforms = new[] { G(l, "pathPoint").transform };
+			l.outsideInteractables = l.insideInteractables = new Interactable[0];
+			l.levelPointLights = new GameObject[0];
+			l.hideMeObj = l.doorInteractableObj = l.leftFrontDoor = l.rightFrontDoor = l.gateDoorLeft = l.gateDoorRight = G(l, "prop");
+			l.platform = G(l, "platform");
+			l.cog1 = l.cog2 = G(l, "cog");
+			l.playerModel = l.playerShadow = G(l, "playerModel");
+			l.car = Make<Animator>("car", l);
+			l.car.enabled = false;
+		});
+		Assert.Equal(3072, level.playerAgent.areaMask);
+		Tap("gateTarget");
+		Wait(1f);
+		Tap("gateKeyUsed");
+		Wait(3f);
+		Assert.Equal(1 << 13 | 1 << 12 | 3072, level.playerAgent.areaMask);
+		Tap("fuseTarget");
+		level.OpenView(19);
+		Wait(4f);
+		level.SkipPuzzle();
+		Wait(4f);
+		Assert.Equal(31744, level.playerAgent.areaMask);
+		Assert.True(level.interactables[27].isEnabled);
+		Tap("exit");
+		Wait(6f);
+		Assert.False(level.playerModel.activeSelf);
+		Tap("introButton");
+		Wait(6f);
+		Assert.True(level.car.enabled);
+		Assert.True(Tracked("LevelComplete_6"));
 		Assert.Empty(Host.errors);
 	}
 }
