@@ -6,9 +6,11 @@
  * 1-5. Tests reuse all three.
  */
 using System;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.AI;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 
 public static class MainScene
@@ -141,6 +143,7 @@ public static class MainScene
 		main.sounds = Make<Sounds>("Sounds");
 		main.sounds.musicSource = Make<AudioSource>("musicSource", main.sounds.transform);
 		main.sounds.ambienceMusic = Make<AudioSource>("ambienceMusic", main.sounds.transform);
+		main.sounds.ambienceMusic.loop = true;
 		main.sounds.ambienceEfx = Make<AudioSource>("ambienceEfx", main.sounds.transform);
 
 		Canvas menuCanvas = MakeCanvas("MenuCanvas", null);
@@ -614,7 +617,9 @@ public static class MainScene
 		item.image = Make<Image>("image", item.transform);
 		item.dragImage = Make<Image>("dragImage", item.transform);
 		item.dragImage.gameObject.SetActive(false);
-		item.gameObject.AddComponent<ItemPointer>();
+		Pointer pointer = item.gameObject.AddComponent<Pointer>();
+		pointer.down.AddListener(g => g.GetComponent<InventoryItem>().OnPointerDown());
+		pointer.up.AddListener(g => g.GetComponent<InventoryItem>().OnPointerUp());
 		inventory.itemPrefab = item.gameObject;
 		return inventory;
 	}
@@ -623,7 +628,8 @@ public static class MainScene
 
 	/// <summary>
 	/// Registers for build indices 1-5 a minimal chapter scene: the chapter, its content, a
-	/// GameCamera with a Camera, the player, and three levels with their ids and empty arrays.
+	/// GameCamera with a Camera, the player, and three levels with their ids, their floors and
+	/// what their scripts touch when a level starts; other arrays stay empty.
 	/// </summary>
 	static readonly Type[] chapterTypes = { typeof(Chapter01), typeof(Chapter02), typeof(Chapter03), typeof(Chapter04), typeof(Chapter05) };
 
@@ -700,17 +706,82 @@ public static class MainScene
 		level.levelCenter = Go("levelCenter", go.transform);
 		level.levelLocation = Go("levelLocation", go.transform).transform;
 
-		// Level1.Init switches hotspots 2, 4 and 8 off; their slots stay empty here.
-		if (level is Level1)
-			level.interactables = new Interactable[9];
-		// What the level's own code touches while its chapter is loaded but the level not played.
-		if (level is Level8)
-			((Level8)level).navmeshSecondFloor = Go("navmeshSecondFloor", go.transform);
+		// The ground the player taps (a flat box, so what stands on it is hit first); the scene's
+		// EventTrigger sends pointer down and up to the chapter.
+		BoxCollider floor = Make<BoxCollider>("floor" + levelId, go.transform);
+		floor.transform.localPosition = Vector3.zero;
+		floor.size = new Vector3(10f, 0f, 10f);
+		Pointer pointer = floor.gameObject.AddComponent<Pointer>();
+		pointer.down.AddListener(g => chapter.FloorDown(new PointerEventData(EventSystem.current)));
+		pointer.up.AddListener(g => chapter.FloorClicked(new PointerEventData(EventSystem.current)));
+		level.floor = new GameObject[] { floor.gameObject };
+
+		// The hotspot slots the script counts (the script switches them on and off; they stay empty)
+		// and the props its Init and its SetCompleteState (a later level's start) touch, put away.
+		if (levelId <= hotspots.Length)
+		{
+			level.interactables = new Interactable[hotspots[levelId - 1]];
+			Props(level, Go("props", go.transform, false).transform, props[levelId - 1]);
+		}
+		if (level is Level7)
+			((Level7)level).statue.AddComponent<Floatable>();
 		if (level is Level10)
 			WireLevel10((Level10)level);
 		if (level is Level14)
 			WireLevel14((Level14)level);
 		return level;
+	}
+
+	static readonly int[] hotspots = { 9, 10, 9, 8, 16, 28, 14, 12, 17, 14 };
+
+	static readonly string[] props = {
+		"bars[] bigStone smallStone",
+		"levelOneShadowHider helmetReactor leftDoor rightDoor",
+		"helmet bubbleParticles water",
+		"roofTiles1Used roofTiles2Used platform girl elevator levelPointLights[]",
+		"elevator hideMeObj levelPointLights[]",
+		"hideMeObj levelPointLights[] metalDetectorPathTransforms[1] outsideInteractables[] insideInteractables[] " +
+			"leftFrontDoor rightFrontDoor doorInteractableObj doorsView.curtainInteractable",
+		"doorBlocker1 doorBlocker2 cubes[] monkRobe chestLidBar chestLid statue stoneHolderDoors[] greenCrystal greenGlimpse purpleGlimpse",
+		"level7NavMesh level7ExitLight level7DarkMesh entranceleftDoor entrancerightDoor roof doorBlocker secondFloorObj " +
+			"secondFloorCollider level8FloorExtender level8FloorExtenderCollider monkObjects[] firstFloorInteractables[] " +
+			"secondFloorInteractables[] navmeshSecondFloor",
+		"level7ExitLight level8ExitLight columns[] navMeshColliders[]",
+		"floorExtender1 floorExtender2 floorExtenderCollider1 floorExtenderCollider2 barman barmanCharacter",
+	};
+
+	/// <summary>
+	/// Sets the named fields of owner: a child object named after the field, holding the field's
+	/// component (a hotspot with its collider); "name[]" an empty list, "name[1]" a list of one;
+	/// "name.field" also sets that field of the object.
+	/// </summary>
+	static void Props(Component owner, Transform parent, string names)
+	{
+		foreach (string prop in names.Split(' '))
+		{
+			string[] path = prop.Split(new[] { '.' }, 2);
+			string name = path[0].Split('[')[0];
+			FieldInfo field = owner.GetType().GetField(name);
+			Type type = field.FieldType;
+			object value = type.IsArray ? Array.CreateInstance(type.GetElementType(), path[0].EndsWith("[1]") ? 1 : 0) : Prop(name, type, parent);
+			if (value is Array list && list.Length > 0)
+				list.SetValue(Prop(name, type.GetElementType(), parent), 0);
+			field.SetValue(owner, value);
+			if (path.Length > 1)
+				Props((Component)value, parent, path[1]);
+		}
+	}
+
+	static object Prop(string name, Type type, Transform parent)
+	{
+		GameObject go = Go(name, parent);
+		if (type == typeof(GameObject))
+			return go;
+		if (type == typeof(Transform))
+			return go.transform;
+		if (typeof(Interactable).IsAssignableFrom(type))
+			go.AddComponent<BoxCollider>();
+		return go.AddComponent(type);
 	}
 
 	/// <summary>Level10.Update turns its vinyls and waves every frame; OnDestroy unhooks the mixer.</summary>

@@ -518,4 +518,22 @@ public class FrontEndTests : GameTest {
 		InGame();
 		Assert.Contains(UnityEngine.Analytics.Analytics.events, e => e.name == "LevelStart_1" && (int)e.data["version"] == 4);
 	}
+
+	[Fact]
+	public void EveryLevelStartsFromTheLevelSelect() { // J35
+		Model.haveLevelPack1 = Model.haveLevelPack2 = true;
+		Start(13);
+		Tap("playButton");
+		for (int id = 1; id <= 13; id++) {
+			Wait(2);
+			Tap("nextLevelButton");
+			Wait(3);
+			Tap("playButton");
+			Wait(3);
+			Assert.Equal((id, Main.Location.GAME), (Level.instance.id, Where));
+			Back();
+			Tap("selectLevelButton");
+		}
+		Assert.Empty(Host.errors);
+	}
 }

@@ -248,7 +248,8 @@ public class LevelScriptTests : GameTest {
 			V<View>(l, 7).isCutScene = true;
 			l.views[7].duration = 2f;
 			I(l, 7, "exit", true).reactionType = Interactable.ReactionType.Exit;
-			Touchable helmet = T(l, "helmet", l, Touchable.TouchableType.Pickable);
+			Touchable helmet = T(l, "helmetPickup", l, Touchable.TouchableType.Pickable);
+			helmet.componentId = "helmet";
 			helmet.itemId = "Helmet02";
 			l.helmet = G(l, "helmetWorn", false);
 			l.hatch = hatch.gameObject;
@@ -280,7 +281,7 @@ public class LevelScriptTests : GameTest {
 		Tap("exit");
 		Wait(5f);
 		Assert.False(Tracked("LevelComplete_2"));
-		Tap("helmet");
+		Tap("helmetPickup");
 		Wait(2f);
 		Tap("Helmet02");
 		Assert.True(level.helmet.activeSelf);
@@ -291,9 +292,23 @@ public class LevelScriptTests : GameTest {
 	}
 
 	[Fact]
-	public void Level3PropellerOpensTheSubmarineWhichLeaves() { // J137
+	public void Level3CageChestPropellerAndSubmarineLeaves() { // J137
 		Level3 level = Play<Level3>(3, l => {
 			Level3Props(l);
+			CageView cage = V<CageView>(l, 0);
+			cage.positions = new[] { 0f, 0.2f, 0.4f, 0.6f, 0.8f, 1f };
+			cage.lockPuzzleSlider = Make<Slider>("lockPuzzleSlider", cage);
+			cage.lockPuzzleButton = Make<Slider>("lockPuzzleButton", cage);
+			cage.lockPuzzleButton.listeners = new[] { cage.gameObject };
+			V<ChestLockView>(l, 2);
+			l.waterAreaObj = G(l, "waterArea", false);
+			l.waterAreaCollider = Make<MeshCollider>("waterAreaCollider", l);
+			l.waterAreaCollider.enabled = false;
+			l.cageDoor = l.chestLid = G(l, "door");
+			l.cageSlider = l.glimpseSubmarine = l.propeller = l.engine = l.crowbar = Make<Touchable>("hintProp", l);
+			l.chestLock = Make<Touchable>("chestLock", l);
+			l.hammer = Make<Touchable>("hammer", l);
+			l.hammer.isEnabled = false;
 			PropellerView engine = V<PropellerView>(l, 6);
 			engine.targets = new[] { "engine", "enginePropeller", "propeller", "nut", "wrench" }.Select(n => T(engine, n + "Target", engine)).ToArray();
 			engine.engine = G(engine, "engine", false);
@@ -311,6 +326,19 @@ public class LevelScriptTests : GameTest {
 			l.submarine.enabled = false;
 			l.submarineParts = new Renderer[0];
 		});
+		level.OpenView(0);
+		Wait(2f);
+		Assert.True(level.SkipPuzzle());
+		Wait(3f);
+		Assert.Equal(384, level.playerAgent.areaMask);
+		Assert.True(level.waterAreaCollider.enabled);
+		level.OpenView(2);
+		Wait(2f);
+		Assert.True(level.SkipPuzzle());
+		Wait(3f);
+		Assert.True(level.hammer.isEnabled);
+		Assert.True(level.chestLock == null);
+		Assert.Same(level.views[3], level.currentView);
 		level.OpenView(6);
 		Wait(2f);
 		Tap("enginePropellerTarget");
@@ -330,14 +358,26 @@ public class LevelScriptTests : GameTest {
 	}
 
 	[Fact]
-	public void Level10PatrolKeypadDoorAndExit() { // J144
+	public void Level10PatrolCupsLeverPlatformKeypadDoorAndExit() { // J144
 		Level10 level = Play<Level10>(10, l => {
 			l.interactables = new Interactable[14];
 			I(l, 12, "exit", true);
-			KeypadView keypad = V<KeypadView>(l, 9);
+			ShellGameView cups = V<ShellGameView>(l, 2);
+			cups.cups = Enumerable.Range(0, 3).Select(i => Make<Cup>("cup" + i, cups)).ToArray();
+			cups.rightCup = 1;
+			KeypadView keypad = l.keypadView = V<KeypadView>(l, 9);
 			keypad.numbers = new KeypadNumber[0];
-			V<View>(l, 14).isCutScene = true;
-			l.views[14].duration = 2f;
+			foreach (int i in new[] { 13, 14 })
+				V<View>(l, i).isCutScene = true;
+			l.views[13].duration = l.views[14].duration = 2f;
+			l.fatMan = l.dj = Make<Character>("fatMan", l);
+			l.vynil = Make<Floatable>("vinyl", l);
+			l.vynil.gameObject.AddComponent<Touchable>().isEnabled = false;
+			l.cupsTouch = Make<Touchable>("cupsTouch", l);
+			T(l, "leverTouch", l);
+			l.danceFloorCharacters = new GameObject[0];
+			l.platform = G(l, "platform");
+			l.discoFrame = l.bars = G(l, "discoFrame");
 			V<View>(l, 15).isCutScene = l.views[15].isFinal = true;
 			l.floorExtender1 = G(l, "floorExtender1");
 			l.floorExtender2 = G(l, "floorExtender2");
@@ -351,6 +391,19 @@ public class LevelScriptTests : GameTest {
 		});
 		Wait(11f);
 		Assert.False(level.nachosBlock.isEnabled);
+		level.OpenView(2);
+		Wait(2f);
+		Tap("cup0");
+		Assert.False(level.views[2].GetComponent<Puzzle>().isComplete);
+		Wait(2f);
+		Tap("cup1");
+		Wait(3f);
+		Assert.True(level.cupsTouch == null);
+		Assert.True(level.vynil.GetComponent<Touchable>().isEnabled);
+		Tap("leverTouch");
+		Wait(14f);
+		Assert.Equal(-7.31f, level.platform.transform.localPosition.z, 2);
+		Assert.Equal(17, level.playerAgent.areaMask);
 		level.OpenView(9);
 		Wait(2f);
 		level.SkipPuzzle();
@@ -363,12 +416,28 @@ public class LevelScriptTests : GameTest {
 	}
 
 	[Fact]
-	public void Level4PlankTilesAndElevatorUp() { // J138
+	public void Level4PlankRoofLockTilesElectricAndElevatorDown() { // J138
 		Level4 level = Play<Level4>(4, l => {
 			l.interactables = new Interactable[9];
 			I(l, 1, "woodenBarSpot");
 			I(l, 2, "chimneySpot");
 			I(l, 7, "elevatorSpot");
+			V<RoofDoorLockView>(l, 5).pins = new Slider[0];
+			ElectricPuzzleView electric = V<ElectricPuzzleView>(l, 8);
+			electric.fuses = Enumerable.Range(0, 31).Select(i => Make<MeshRenderer>("fuse" + i, electric).gameObject.AddComponent<Fuse>()).ToArray();
+			for (int i = 0; i < 31; i++) {
+				Fuse f = electric.fuses[i];
+				f.fuseSwitch = f.gameObject;
+				f.wires = Enumerable.Range(0, 4).Select(w => Make<MeshRenderer>("wire", f).gameObject.AddComponent<FuseConnection>()).ToArray();
+				f.skipTopNeighbour = i < 6;
+				f.skipBottomNeighbour = i >= 24;
+				f.skipLeftNeighbour = i % 6 == 0;
+				f.skipRightNeighbour = i % 6 == 5;
+			}
+			electric.switchFuse = electric.fuses[30];
+			electric.fuses = electric.fuses.Take(30).ToArray();
+			electric.arrow = Make<PressureArrow>("arrow", electric);
+			electric.wire1 = electric.wire2 = electric.flash = electric.endBox = Make<MeshRenderer>("wire", electric);
 			V<View>(l, 9).isCutScene = true;
 			l.views[9].duration = 5f;
 			T(l, "woodenBarTarget", l);
@@ -382,29 +451,80 @@ public class LevelScriptTests : GameTest {
 			l.girl = G(l, "girl");
 			l.cog1 = G(l, "cog1");
 			l.cog2 = G(l, "cog2");
-			l.lever = G(l, "lever");
+			Touchable lever = T(l, "lever", l);
+			lever.destroyAfterAction = lever.disableAfterAction = false;
+			l.leverTouch = lever;
+			l.lever = lever.gameObject;
+			l.button = Make<Blinkable>("button", l);
+			l.door = G(l, "door");
+			l.doorLock = Make<Touchable>("doorLock", l);
+			l.electricPuzzle = Make<Touchable>("electricPuzzle", l);
+			l.roofTiles1 = l.roofTiles2 = l.tilesPlaceTarget = Make<Touchable>("roofTiles", l);
+			l.roofTiles1.isEnabled = false;
+			T(l, "lockpick", l, Touchable.TouchableType.Pickable).itemId = "Lockpick04";
 			l.chimneyLockSlider1 = l.chimneyLockSlider2 = l.metalSlider = l.elevatorSlider = Make<Slider>("slider", l);
 		});
 		Tap("woodenBarTarget");
 		Assert.Equal(57, level.playerAgent.areaMask);
 		Assert.True(level.interactables[2].isEnabled);
+		Tap("lockpick");
+		Wait(2f);
+		Assert.NotNull(Inventory.instance.GetItemOfType("Lockpick04"));
+		level.OpenView(5);
+		Wait(2f);
+		Assert.True(level.SkipPuzzle());
+		Wait(4.5f);
+		Assert.Null(Inventory.instance.GetItemOfType("Lockpick04"));
+		Assert.True(level.doorLock == null);
+		Assert.Equal(-150f, Mathf.DeltaAngle(0f, level.door.transform.localEulerAngles.y), 1);
+		Assert.True(level.roofTiles1.isEnabled);
 		Tap("tilesTarget");
 		Tap("tilesTarget");
 		Wait(5f);
 		Assert.Equal(9.369f, level.elevator.transform.localPosition.y, 2);
 		Assert.True(level.interactables[7].isEnabled);
+		Tap("lever");
+		Wait(6f);
+		Assert.Equal(9.369f, level.elevator.transform.localPosition.y, 2);
+		level.OpenView(8);
+		Wait(2f);
+		Assert.True(level.SkipPuzzle());
+		Wait(3f);
+		Assert.True(level.electricPuzzle == null);
+		Assert.Same(level.views[7], level.currentView);
+		Tap("lever");
+		Wait(6f);
+		Assert.Equal(7.149f, level.elevator.transform.localPosition.y, 2);
+		Assert.True(level.views[9].isFinal);
+		Assert.True(Tracked("LevelComplete_4"));
 		Assert.Empty(Host.errors);
 	}
 
 	[Fact]
-	public void Level5SafeLadderAndExit() { // J139
+	public void Level5SafeSymbolsColoursLadderAndExit() { // J139
 		Level5 level = Play<Level5>(5, l => {
 			l.interactables = new Interactable[16];
 			I(l, 15, "exit", true);
 			SafeView safe = V<SafeView>(l, 5);
 			safe.pins = new LockPin[0];
 			safe.wheel = Make<Rotator>("safePuzzleRotator", safe);
-			V<View>(l, 8);
+			SymbolsView symbols = V<SymbolsView>(l, 8);
+			symbols.symbols = new[] { Make<Symbols>("symbols", symbols) };
+			symbols.symbols[0].symbols = G(symbols, "symbolRow");
+			ColorPuzzleView colours = V<ColorPuzzleView>(l, 11);
+			colours.fields = new[] { Make<ColorField>("field", colours) };
+			colours.fields[0].gear = 1;
+			colours.gears = new[] { G(colours, "gear0"), G(colours, "gear1") };
+			V<View>(l, 14);
+			l.leftDeskDoor = l.rightDeskDoor = G(l, "deskDoor");
+			l.leftSymbols1 = l.leftSymbols2 = l.rightSymbols1 = l.rightSymbols2 = G(l, "deskSymbols");
+			l.deskTopDoor = l.deskBottomDoor = Make<Touchable>("deskInnerDoor", l);
+			l.leftDoor = G(l, "leftPaintingDoor");
+			l.rightDoor = G(l, "rightPaintingDoor");
+			l.gears = Enumerable.Range(0, 6).Select(i => G(l, "gear" + i)).ToArray();
+			l.colorPuzzleTouch = Make<Touchable>("colorPuzzleTouch", l);
+			l.woodBars = l.drawerKey = Make<Touchable>("drawerKey", l);
+			l.deskTopDoor.isEnabled = l.drawerKey.isEnabled = false;
 			T(l, "ladderTarget", l);
 			l.safeTouch = Make<Touchable>("safeTouch", l);
 			l.goldBarTouch = Make<Touchable>("goldBar", l);
@@ -422,6 +542,19 @@ public class LevelScriptTests : GameTest {
 		Wait(5f);
 		Assert.True(level.goldBarTouch.isEnabled);
 		Assert.Equal(6, level.safeTouch.viewId);
+		level.OpenView(8);
+		Wait(2f);
+		Assert.True(level.SkipPuzzle());
+		Wait(3f);
+		Assert.True(level.deskTopDoor.isEnabled);
+		Assert.Same(level.leftDeskDoor.transform, level.leftSymbols1.transform.parent);
+		level.OpenView(11);
+		Wait(2f);
+		Assert.True(level.SkipPuzzle());
+		Wait(3f);
+		Assert.True(level.colorPuzzleTouch == null);
+		Assert.True(level.drawerKey.isEnabled);
+		Assert.Equal(0.269f, level.leftDoor.transform.localPosition.y, 2);
 		Tap("ladderTarget");
 		Wait(2f);
 		Tap("exit");
@@ -431,10 +564,18 @@ public class LevelScriptTests : GameTest {
 	}
 
 	[Fact]
-	public void Level7CubesCubeLockAndEndWalk() { // J141
+	public void Level7HexagonCubesCubeLockAndEndWalk() { // J141
 		Level7 level = Play<Level7>(7, l => {
 			l.interactables = new Interactable[14];
 			I(l, 13, "exit", true);
+			I(l, 0, "hexagonSpot");
+			I(l, 1, "hexagonStoneSpot").Enable(false);
+			HexagonView hexagon = V<HexagonView>(l, 0);
+			hexagon.circles = new[] { Make<HexagonCircle>("circle", hexagon) };
+			hexagon.circles[0].center = hexagon.center = G(hexagon, "center");
+			hexagon.circles[0].activeCircle = G(hexagon, "activeCircle");
+			l.hexagon = G(l, "hexagon");
+			l.hexPuzzleParticles = Make<ParticleSystem>("hexParticles", l);
 			CubeLockView cubeLock = l.cubeLockView = V<CubeLockView>(l, 11);
 			cubeLock.symbols = Make<Rotator>("wheel", cubeLock);
 			cubeLock.symbols.snapAngles = new float[6];
@@ -454,6 +595,13 @@ public class LevelScriptTests : GameTest {
 			l.rightDoor = G(l, "rightDoor");
 			l.endTargetTransform = G(l, "endTarget").transform;
 		});
+		level.OpenView(0);
+		Wait(2f);
+		Assert.True(level.SkipPuzzle());
+		Wait(3f);
+		Assert.Equal(0.351f, level.hexagon.transform.localPosition.y, 2);
+		Assert.False(level.interactables[0].isEnabled);
+		Assert.True(level.interactables[1].isEnabled);
 		foreach (int i in new[] { 2, 4, 3, 1 }) {
 			Tap("cubeTarget" + i);
 			Wait(0.2f);
@@ -523,10 +671,18 @@ public class LevelScriptTests : GameTest {
 	}
 
 	[Fact]
-	public void Level9WheelGreenColumnAndBoatOutro() { // J143
+	public void Level9ArrowsWheelGreenColumnAndBoatOutro() { // J143
 		Level9 level = Play<Level9>(9, l => {
 			l.interactables = new Interactable[17];
 			I(l, 16, "exit", true);
+			ArrowPuzzleView arrows = V<ArrowPuzzleView>(l, 1);
+			arrows.arrowBars = Enumerable.Range(0, 6).Select(i => Make<ArrowBar>("arrowBar" + i, arrows)).ToArray();
+			for (int i = 0; i < 6; i++)
+				arrows.arrowBars[i].type = i < 3 ? ArrowBar.ArrowType.Down : ArrowBar.ArrowType.Up;
+			l.wheel = G(l, "waterWheelDisk");
+			l.arrowTouch = Make<Touchable>("arrowTouch", l);
+			l.wheelDoor = Make<Touchable>("wheelDoor", l);
+			l.wheelDoor.isEnabled = false;
 			Rotator wheel = Make<Rotator>("wheel", l);
 			wheel.maxAngle = 90f;
 			wheel.listeners = new[] { l.gameObject };
@@ -555,6 +711,13 @@ public class LevelScriptTests : GameTest {
 			l.boatmanPoleObj = Make<MeshRenderer>("pole", l).gameObject;
 			l.monkBoat = Make<Animator>("monkBoat", l);
 		});
+		level.OpenView(1);
+		Wait(2f);
+		Assert.True(level.SkipPuzzle());
+		Wait(5f);
+		Assert.True(level.arrowTouch == null);
+		Assert.True(level.wheelDoor.isEnabled);
+		Assert.Equal(180f, Quaternion.Angle(Quaternion.identity, level.wheel.transform.localRotation), 0);
 		Turn(Host.FindActive("wheel").GetComponent<Rotator>(), 100f);
 		Wait(10f);
 		Assert.Equal(Vector3.one, level.puzzleDoors[0].transform.localPosition);
