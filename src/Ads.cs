@@ -1,7 +1,7 @@
 /*
- * The game's video ads: one after each finished level, left out when remove-ads was bought, and a
- * rewarded one the player asks for in the hints window to earn a hint point. Every ad shown ends in
- * Game.AdComplete(success, isRewarded).
+ * The game's video ads: one after each finished level (Game asks for none once remove-ads was
+ * bought), and a rewarded one the player asks for in the hints window to earn hint points. Every ad
+ * shown ends in Game.AdComplete(success, isRewarded).
  */
 public class Ads {
 
@@ -20,7 +20,7 @@ public class Ads {
 	/// can't be shown gives nothing, since AdComplete rewards every rewarded call.
 	/// </summary>
 	public static void ShowVideoAd(bool isRewarded) {
-		if ((Model.haveRemoveAds && !isRewarded) || !AdAvailable()) {
+		if (!AdAvailable()) {
 			if (!isRewarded) {
 				Game.instance.AdComplete(false, false);
 			}

@@ -1,9 +1,10 @@
 /*
- * A hotspot of the level (Level.interactables). A tap on it (mouse down and up on its collider)
- * goes to Level.InteractableClicked, which sends the player there; on arrival PlayerMovement calls
- * Interact. Interact runs the reactions of the first condition collection whose conditions all
- * hold, or else the default reactions and the view named by reactionId. An Exit hotspot is one
- * that leaves the level: Level latches the click, and ExitInteractable ends the level on arrival.
+ * A hotspot of the level (Level.interactables). A tap on its collider, which is on only while the
+ * hotspot is enabled, activated and not in its own open view, goes to Level.InteractableClicked,
+ * which sends the player there; on arrival PlayerMovement calls Interact. Interact runs the
+ * reactions of the first condition collection whose conditions all hold, or else the default
+ * reactions and the view named by reactionId. An Exit hotspot is one that leaves the level: Level
+ * latches the click, and ExitInteractable ends the level on arrival.
  */
 using UnityEngine;
 
@@ -32,7 +33,6 @@ public class Interactable : MonoBehaviour {
 	public bool isEnabled = true;
 	public bool isActivated = true;
 	bool inView;
-	bool pressed;
 
 	void Awake () {
 		UpdateCollider();
@@ -56,29 +56,16 @@ public class Interactable : MonoBehaviour {
 		UpdateCollider();
 	}
 
-	bool CanTap () {
-		return isEnabled && isActivated && !inView;
-	}
-
 	void UpdateCollider () {
 		if (collider == null) {
 			collider = GetComponent<Collider>();
 		}
 		if (collider != null) {
-			collider.enabled = CanTap();
+			collider.enabled = isEnabled && isActivated && !inView;
 		}
-	}
-
-	void OnMouseDown () {
-		pressed = CanTap() && !Gestures.inGesture;
 	}
 
 	void OnMouseUp () {
-		if (!pressed || !CanTap() || Gestures.inGesture || Level.instance == null) {
-			pressed = false;
-			return;
-		}
-		pressed = false;
 		Level.instance.InteractableClicked(this);
 	}
 

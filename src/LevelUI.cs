@@ -113,7 +113,7 @@ public class LevelUI : MonoBehaviour {
 		}
 		LeanTween.moveLocalY(content, contentPosition.y, SLIDE_SPEED).setEaseOutCubic();
 
-		if (showHelp && (Level.instance == null || Level.instance.CanShowHelpButton())) {
+		if (showHelp && Level.instance.CanShowHelpButton()) {
 			ShowHelpButton();
 		} else {
 			HideHelpButton();
@@ -143,9 +143,7 @@ public class LevelUI : MonoBehaviour {
 	}
 
 	void BackClicked() {
-		if (Level.instance != null) {
-			Level.instance.GoBack();
-		}
+		Level.instance.GoBack();
 	}
 
 	public void ShowHelpButton() {
@@ -175,7 +173,7 @@ public class LevelUI : MonoBehaviour {
 	}
 
 	void HelpClicked() {
-		if (Level.instance == null || !Level.instance.CanShowHint() || WindowManager.instance.busy) {
+		if (!Level.instance.CanShowHint() || WindowManager.instance.busy) {
 			return;
 		}
 
@@ -186,17 +184,11 @@ public class LevelUI : MonoBehaviour {
 	}
 
 	public void OptionsClicked() {
-		if (Level.instance != null && !Level.instance.CanShowOptions()) {
+		if (!Level.instance.CanShowOptions() || WindowManager.instance.busy) {
 			return;
 		}
 
-		if (WindowManager.instance.busy) {
-			return;
-		}
-
-		if (Level.instance != null) {
-			Level.instance.Activate(false);
-		}
+		Level.instance.Activate(false);
 		WindowManager.instance.ShowWindow(WindowManager.WindowType.OPTIONS, true);
 	}
 
@@ -204,7 +196,7 @@ public class LevelUI : MonoBehaviour {
 	/// Debug: activates the best hint at once, without the window and without spending points.
 	/// </summary>
 	public void ShowTestHint() {
-		if (Main.instance.location != Main.Location.GAME || Level.instance == null) {
+		if (Main.instance.location != Main.Location.GAME) {
 			return;
 		}
 
@@ -267,9 +259,7 @@ public class LevelUI : MonoBehaviour {
 	void SkipClicked() {
 		ShowSkipButton(false);
 		EnableIntroSkipArea(false);
-		if (Level14.introInstance != null) {
-			Level14.introInstance.SkipIntro();
-		}
+		Level14.introInstance.SkipIntro();
 	}
 
 	public void SetOverlay(int id) {
@@ -289,7 +279,7 @@ public class LevelUI : MonoBehaviour {
 		HideHintArrow();
 		HideBackButton();
 
-		int levelId = Level.instance != null ? Level.instance.id : 0;
+		int levelId = Level.instance.id;
 		levelGlimpses.SetValue(levelId > 0 && levelId < Model.NUMBER_OF_LEVELS ? Model.GetLevelMemoryCount(levelId) : 0);
 		levelGlimpses.Hide(true);
 	}

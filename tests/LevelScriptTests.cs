@@ -62,6 +62,39 @@ public class LevelScriptTests : GameTest {
 		Host.MouseUp(dial.gameObject);
 	}
 
+	/// <summary>Where c shows on screen: an inventory item's image, or a scene object through the (moving) camera.</summary>
+	static Vector3 At(Component c) => c is InventoryItem item ? item.image.transform.position : Camera.main.WorldToScreenPoint(c.transform.position);
+
+	/// <summary>Drags the slider towards progress over frames, holds, lets go.</summary>
+	static void Slide(Slider s, float progress) {
+		Host.MouseDown(s.gameObject);
+		Vector3 from = s.transform.position, to = s.transform.parent.TransformPoint(Vector3.LerpUnclamped(s.startPosition, s.endPosition, progress));
+		for (int i = 1; i <= 10; i++) {
+			Input.mousePosition = Camera.main.WorldToScreenPoint(Vector3.Lerp(from, to, i / 10f));
+			Host.Step();
+		}
+		Wait(1f);
+		Host.MouseUp(s.gameObject);
+	}
+
+	/// <summary>Drags the item (collected first if absent) over frames as the scene's EventTrigger does, dropping its copy on target.</summary>
+	static void Drop(string type, Component target) {
+		if (Inventory.instance.GetItemOfType(type) == null) {
+			Inventory.instance.CollectItem(type, new Vector3(500, 500, 0));
+			Wait(1.2f);
+		}
+		InventoryItem item = Inventory.instance.GetItemOfType(type);
+		Vector3 from = item.image.transform.position;
+		Input.mousePosition = from;
+		item.OnPointerDown();
+		for (int i = 1; i <= 6; i++) {
+			Input.mousePosition = Vector3.Lerp(from, At(target) - new Vector3(0, 60, 0), i / 6f);
+			Host.Step();
+		}
+		item.OnPointerUp();
+		Wait(1f);
+	}
+
 	/// <summary>What chapter 1's earlier levels show in their solved state.</summary>
 	static void Chapter1Props(Level l) {
 		Level[] levels = l.transform.parent.parent.GetComponent<Chapter>().levels;
@@ -365,11 +398,17 @@ public class LevelScriptTests : GameTest {
 			ShellGameView cups = V<ShellGameView>(l, 2);
 			cups.cups = Enumerable.Range(0, 3).Select(i => Make<Cup>("cup" + i, cups)).ToArray();
 			cups.rightCup = 1;
+			l.mixerView = V<MixerView>(l, 8);
+			l.mixerTouch = Make<Touchable>("mixerTouch", l);
+			Touchable autograph = T(l, "autograph", l, Touchable.TouchableType.Pickable);
+			autograph.itemId = "Autograph10";
+			autograph.isEnabled = false;
+			l.signature = autograph.gameObject.AddComponent<Floatable>();
 			KeypadView keypad = l.keypadView = V<KeypadView>(l, 9);
 			keypad.numbers = new KeypadNumber[0];
-			foreach (int i in new[] { 13, 14 })
+			foreach (int i in new[] { 12, 13, 14 })
 				V<View>(l, i).isCutScene = true;
-			l.views[13].duration = l.views[14].duration = 2f;
+			l.views[12].duration = l.views[13].duration = l.views[14].duration = 2f;
 			l.fatMan = l.dj = Make<Character>("fatMan", l);
 			l.vynil = Make<Floatable>("vinyl", l);
 			l.vynil.gameObject.AddComponent<Touchable>().isEnabled = false;
@@ -385,6 +424,11 @@ public class LevelScriptTests : GameTest {
 			l.floorExtenderCollider2 = Make<BoxCollider>("floorCollider2", l);
 			l.barman = Make<Animator>("barman", l);
 			l.barmanCharacter = l.barman.gameObject.AddComponent<Barman>();
+			l.barmanCharacter.itemToGive = "Autograph10";
+			BarClosedOffView bar = V<BarClosedOffView>(l, 6);
+			bar.barman = l.barmanCharacter;
+			bar.transform.localPosition = new Vector3(-13.8f, 0.3f, 72f);
+			bar.camera.transform.localPosition = new Vector3(0f, 0f, -9f);
 			l.nachosBlock = Make<Touchable>("nachosBlock", l);
 			l.door = G(l, "door");
 			l.endLevelTransform = G(l, "endLevel").transform;
@@ -400,8 +444,22 @@ public class LevelScriptTests : GameTest {
 		Wait(3f);
 		Assert.True(level.cupsTouch == null);
 		Assert.True(level.vynil.GetComponent<Touchable>().isEnabled);
+		level.OpenView(8);
+		Wait(2f);
+		Assert.True(level.SkipPuzzle());
+		Wait(3f);
+		Assert.True(level.mixerTouch == null);
+		Tap("autograph");
+		level.OpenView(6);
+		Wait(2f);
+		Drop("Autograph10", level.barman);
+		Assert.Equal(2, level.barmanCharacter.state);
+		Tap("messageBoxTapper");
+		Wait(2f);
+		Assert.Equal(25, level.playerAgent.areaMask);
 		Tap("leverTouch");
 		Wait(14f);
+		Assert.False(level.barman.gameObject.activeSelf);
 		Assert.Equal(-7.31f, level.platform.transform.localPosition.z, 2);
 		Assert.Equal(17, level.playerAgent.areaMask);
 		level.OpenView(9);
@@ -576,10 +634,35 @@ public class LevelScriptTests : GameTest {
 			hexagon.circles[0].activeCircle = G(hexagon, "activeCircle");
 			l.hexagon = G(l, "hexagon");
 			l.hexPuzzleParticles = Make<ParticleSystem>("hexParticles", l);
+			I(l, 7, "stoneHolderSpot");
+			ControllerViewV2 controller = V<ControllerViewV2>(l, 6);
+			controller.items = new[] { "CylGreen07", "CylRed07", "CylYellow07", "CylBlue07" };
+			controller.crystalTargets = new CrystalTarget[4];
+			GameObject[] crystals = new GameObject[4];
+			for (int i = 0; i < 4; i++) {
+				CrystalTarget slot = controller.crystalTargets[i] = Make<CrystalTarget>("slot" + i, controller);
+				slot.touchableType = Touchable.TouchableType.UseTarget;
+				slot.correctCrystal = i;
+				slot.destroyAfterAction = slot.disableAfterAction = false;
+				slot.listeners = new[] { controller.gameObject };
+				slot.transform.localPosition = new Vector3(1.2f * i - 1.8f, 0f, -1f);
+				crystals[i] = G(controller, "crystal" + i, false);
+				T(l, new[] { "cylGreen", "cylRed", "cylYellow", "cylBlue" }[i], l, Touchable.TouchableType.Pickable).itemId = controller.items[i];
+			}
+			Set(controller, "slotTouchIds", new[] { "slot0", "slot1", "slot2", "slot3" });
+			Set(controller, "crystalObjs", crystals);
+			Set(controller, "crystalPlacedTransforms", crystals.Select(c => c.transform).ToArray());
+			l.stones = new[] { G(l, "stone") };
+			l.stoneParticles = new[] { Make<ParticleSystem>("stoneParticles", l) };
+			l.statueCloseUpTarget = Make<Touchable>("statueCloseUpTarget", l);
+			l.statueCloseUpTarget.isEnabled = false;
+			l.statueCloseUpView = Make<StatueCloseUpView>("statueCloseUpView", l);
 			CubeLockView cubeLock = l.cubeLockView = V<CubeLockView>(l, 11);
 			cubeLock.symbols = Make<Rotator>("wheel", cubeLock);
 			cubeLock.symbols.snapAngles = new float[6];
 			cubeLock.combo = new int[4];
+			V<View>(l, 15).isCutScene = V<View>(l, 16).isCutScene = true;
+			l.views[15].duration = l.views[16].duration = 2f;
 			V<View>(l, 17).isCutScene = l.views[17].isFinal = true;
 			l.items = new[] { "Cube0107", "Cube0207", "Cube0307", "Cube0407" };
 			l.cubes = l.items.Select(id => G(l, id + "Key", false)).ToArray();
@@ -602,6 +685,19 @@ public class LevelScriptTests : GameTest {
 		Assert.Equal(0.351f, level.hexagon.transform.localPosition.y, 2);
 		Assert.False(level.interactables[0].isEnabled);
 		Assert.True(level.interactables[1].isEnabled);
+		foreach (string crystal in new[] { "cylGreen", "cylRed", "cylYellow", "cylBlue" })
+			Tap(crystal);
+		Wait(4f);
+		Assert.True(level.statueCloseUpTarget.isEnabled && level.statueCloseUpView.isFloating);
+		Assert.InRange(level.statue.transform.localPosition.y, 1.49f, 1.65f);
+		level.OpenView(6);
+		Wait(2f);
+		ControllerViewV2 controller = level.views[6].GetComponent<ControllerViewV2>();
+		for (int i = 0; i < 4; i++)
+			Drop(controller.items[i], controller.crystalTargets[i]);
+		Wait(5f);
+		Assert.Equal(0.233f, level.stones[0].transform.localPosition.y, 2);
+		Assert.True(level.interactables[7].isEnabled);
 		foreach (int i in new[] { 2, 4, 3, 1 }) {
 			Tap("cubeTarget" + i);
 			Wait(0.2f);
@@ -650,7 +746,30 @@ public class LevelScriptTests : GameTest {
 			l.level8FloorExtenderCollider = Make<BoxCollider>("floorExtender", l);
 			l.playerMesh = G(l, "playerMesh");
 			l.endLadderBottomTransform = G(l, "ladderBottom").transform;
+			foreach (string floor in new[] { "FirstFloorArea", "SecondFloorArea" }) {
+				ActiveArea area = Make<ActiveArea>(floor, l);
+				area.transform.localPosition = new Vector3(floor[0] == 'F' ? -3f : 3f, 0f, 3f);
+				area.targetObject = l.player;
+				area.listeners = new[] { l.gameObject };
+				I(l, floor[0] == 'F' ? 1 : 2, floor + "Spot").transform.localPosition = area.transform.localPosition;
+			}
+			l.stoveTarget = Make<Touchable>("stoveTarget", l);
+			l.stoveHerbTarget = Make<Touchable>("stoveHerbTarget", l);
+			l.stoveHerbTarget.isEnabled = false;
 		});
+		Tap("SecondFloorAreaSpot");
+		Wait(0.5f);
+		Assert.True(level.secondFloorObj.activeSelf && level.secondFloorCollider.enabled);
+		Tap("FirstFloorAreaSpot");
+		Wait(0.5f);
+		Assert.False(level.secondFloorObj.activeSelf);
+		Inventory.instance.CollectItem("Herb08", new Vector3(500, 500, 0));
+		Wait(1.2f);
+		Drop("TeapotWater08", Inventory.instance.GetItemOfType("Herb08"));
+		Assert.NotNull(Inventory.instance.GetItemOfType("TeapotWaterHerb08"));
+		Assert.False(level.stoveTarget.isEnabled);
+		Assert.True(level.stoveHerbTarget.isEnabled);
+		Assert.Equal("TeapotWaterHerb08", level.stoveHerbTarget.itemId);
 		Assert.Equal(-100f, Mathf.DeltaAngle(0f, ((Level7)Chapter.instance.levels[0]).stoneHolderDoors[0].transform.localEulerAngles.z), 1);
 		Tap("gongTarget");
 		Wait(5f);
@@ -686,6 +805,11 @@ public class LevelScriptTests : GameTest {
 			Rotator wheel = Make<Rotator>("wheel", l);
 			wheel.maxAngle = 90f;
 			wheel.listeners = new[] { l.gameObject };
+			V<MemoryBoxView>(l, 5).caps = new MemoryCap[0];
+			l.tool = Make<Touchable>("lanternTool", l);
+			l.tool.isEnabled = false;
+			l.boxDoor1 = G(l, "boxDoor1");
+			l.boxDoor2 = G(l, "boxDoor2");
 			SliderView green = V<SliderView>(l, 14);
 			green.hasBlockedLines = false;
 			green.sliderButton = Make<SliderButton>("sliderButton", green);
@@ -721,6 +845,12 @@ public class LevelScriptTests : GameTest {
 		Turn(Host.FindActive("wheel").GetComponent<Rotator>(), 100f);
 		Wait(10f);
 		Assert.Equal(Vector3.one, level.puzzleDoors[0].transform.localPosition);
+		level.OpenView(5);
+		Wait(2f);
+		Assert.True(level.SkipPuzzle());
+		Wait(3f);
+		Assert.True(level.tool.isEnabled);
+		Assert.Equal(10f, Quaternion.Angle(Quaternion.identity, level.boxDoor1.transform.localRotation), 1);
 		level.OpenView(14);
 		Wait(2f);
 		level.SkipPuzzle();
@@ -770,8 +900,58 @@ public class LevelScriptTests : GameTest {
 			l.playerModel = l.playerShadow = G(l, "playerModel");
 			l.car = Make<Animator>("car", l);
 			l.car.enabled = false;
+			Dog dog = Make<Dog>("dog", l);
+			dog.transform.localPosition = new Vector3(3f, 0f, -1f);
+			dog.itemToGive = "Cloth06";
+			dog.listeners = new[] { l.gameObject };
+			l.dog = dog.gameObject.AddComponent<Animator>();
+			l.dogBag = G(l, "dogBag", false);
+			l.backyardBag = G(l, "backyardBag");
+			l.bagGiven = G(l, "bagGiven", false);
+			l.bagTouch = Make<Touchable>("bagTouch", l);
+			l.bagTouch.isEnabled = false;
+			V<View>(l, 22).isCutScene = true;
+			l.views[22].duration = 2f;
+			Slider curtain = Make<Slider>("curtainSlider", l);
+			curtain.transform.localPosition = curtain.startPosition = new Vector3(-3f, 0f, -1f);
+			curtain.endPosition = new Vector3(-3f, 2f, -1f);
+			curtain.snap = true;
+			curtain.snapPositions = new[] { 0f, 1f };
+			curtain.listeners = new[] { l.gameObject };
+			l.curtainSlider = curtain;
+			I(l, 6, "janitorRoomSpot");
+			BackyardView yard = l.backyardView = V<BackyardView>(l, 8);
+			yard.mark = G(yard, "mark", false);
+			yard.redLight = G(yard, "redLight", false);
+			yard.greenLight = G(yard, "greenLight", false);
+			yard.metalDetector = Make<Draggable>("metalDetectorUsed", yard);
+			Touchable use = T(yard, "DetectorUseTarget", l, Touchable.TouchableType.UseTarget);
+			use.itemId = "MetalDetector06";
+			use.transform.localPosition = new Vector3(1.5f, 0f, -1f);
+			l.metalDetector = G(l, "metalDetector", false);
+			I(l, 8, "backyardSpot");
+			I(l, 9, "markSpot");
 		});
 		Assert.Equal(3072, level.playerAgent.areaMask);
+		Dog dog = level.dog.GetComponent<Dog>();
+		Drop("Cloth06", dog);
+		Assert.Equal(1, dog.state);
+		Wait(12f);
+		Assert.True(level.bagGiven.activeSelf);
+		Assert.True(level.bagTouch.isEnabled && dog.isEnabled);
+		Slider curtain = (Slider)level.curtainSlider;
+		Slide(curtain, 1.3f);
+		Wait(1f);
+		Assert.Equal(7168, level.playerAgent.areaMask);
+		Assert.False(curtain.isEnabled);
+		level.OpenView(8);
+		Wait(2f);
+		Drop("MetalDetector06", Host.FindActive("DetectorUseTarget").transform);
+		Assert.True(level.metalDetector.activeSelf);
+		Wait(2f);
+		Assert.False(level.metalDetector.activeSelf);
+		Assert.True(level.interactables[9].isEnabled);
+		Assert.False(level.interactables[8].isEnabled);
 		Tap("gateTarget");
 		Wait(1f);
 		Tap("gateKeyUsed");
