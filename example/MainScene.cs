@@ -181,8 +181,8 @@ public static class MainScene
 		s.fadeMaterial = material;
 		s.litMaterial = material;
 		s.defaultMaterial = material;
-		// One follow preset (H, V, distance) used by every level id 0..15.
-		s.followCameraOffsetPresets = new Vector3[] { new Vector3(0f, 35f, 9f) };
+		// One follow preset (H, V, distance) used by every level id 0..15; V < 0 is above the floor, looking down.
+		s.followCameraOffsetPresets = new Vector3[] { new Vector3(0f, -35f, 9f) };
 		s.levelFollowOffset = new int[16];
 		s.startZoomOutDistance = 4f;
 		s.followCameraFOV = 40f;

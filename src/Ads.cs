@@ -32,19 +32,4 @@ public class Ads {
 	public static void ShowRewardedVideoAd() {
 		ShowVideoAd(true);
 	}
-
-	/// <summary>
-	/// Stand-in for the ad network, which is not here: an ad is always ready, and each one reports
-	/// itself as watched to the end as soon as it is shown.
-	/// </summary>
-	static class AdNetwork {
-
-		internal static bool IsReady() {
-			return true;
-		}
-
-		internal static void Show(System.Action<bool> finished) {
-			finished(true);
-		}
-	}
 }

@@ -564,8 +564,9 @@ public class ComponentTests : GameTest {
 			b = Make<BlockSlider>("block", x);
 			b.points = new[] { Vector3.zero, Vector3.right, new Vector3(1f, 1f, 0f) };
 		});
+		Wait(5f); // the camera settles behind the player
 		Host.MouseDown(b.gameObject);
-		Move(Screen(new Vector3(1f, 0.8f, 0f)));
+		Move(Screen(new Vector3(1f, 1f, 0f)));
 		Wait(1f);
 		Host.MouseUp(b.gameObject);
 		Assert.Equal(1f, b.transform.localPosition.x, 2);

@@ -12,7 +12,7 @@ public class ViewTests : GameTest {
 	static T V<T>(Level l) where T : View {
 		T v = Make<T>(typeof(T).Name, l);
 		v.id = l.views.Length;
-		v.transform.localPosition = new Vector3(0, v.id * 1.5f - 1, 0);
+		v.transform.localPosition = new Vector3(0, v.id * 1.5f + 0.5f, 0);
 		v.camera = Make<Camera>("pose", v);
 		v.camera.enabled = false;
 		v.camera.transform.localPosition = new Vector3(0, 0, -10);
