@@ -188,6 +188,19 @@ public class FrontEndTests : GameTest {
 		Assert.Equal(1, Model.lastCompleteLevel);
 		Wait(3);
 		Assert.StartsWith("2.", Txt("levelNameText"));
+		Tap("playButton");
+		Wait(3);
+		Main.oneTapLevelFinish = true; // the game's own quick finish: a floor tap ends the level
+		Tap("floor2");
+		Wait(7);
+		Assert.StartsWith("3.", Txt("levelNameText"));
+		Tap("playButton");
+		Wait(3);
+		Tap("floor3");
+		Wait(7);
+		Assert.StartsWith("4.", Txt("levelNameText"));
+		Wait(1.5f);
+		Assert.Equal(WindowManager.WindowType.RATEUS, Window);
 	}
 
 	[Fact]

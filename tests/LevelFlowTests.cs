@@ -106,6 +106,16 @@ public class LevelFlowTests : GameTest {
 		Assert.Equal(flashes + 1, log.FindAll(s => s == "StartFlash Intro").Count);
 	}
 
+	// J34: level 9 starts with chapter 3's world turned over and the NavMesh baked on its floor.
+	[Fact]
+	public void ChapterThreeTurnsWorldForLevel9() {
+		UnityEngine.AI.NavMeshSurface surface = null;
+		Play<Level9>(9, l => surface = l.floor[0].AddComponent<UnityEngine.AI.NavMeshSurface>());
+		Assert.Equal(1, surface.buildCount);
+		Assert.True(Quaternion.Angle(Quaternion.Euler(180f, 90f, 0f), ((Chapter03)Chapter.instance).world.transform.rotation) < 0.1f);
+		Assert.Empty(Host.errors);
+	}
+
 	// J35
 	[Fact]
 	public void StartLevel() {
@@ -142,7 +152,12 @@ public class LevelFlowTests : GameTest {
 	// J38
 	[Fact]
 	public void PauseBehindMenus() {
-		PlayFromMenu(10);
+		GameObject roof = null;
+		PlayFromMenu(10, l => {
+			Chapter chapter = l.GetComponentInParent<Chapter>();
+			roof = Go("roof", chapter);
+			chapter.tansitionObjects = new[] { new Chapter.ObjectState { gameObject = roof, targetState = false } };
+		});
 		Level level = Level.instance;
 		Tap("optionsButton");
 		Wait(1f);
@@ -150,9 +165,11 @@ public class LevelFlowTests : GameTest {
 		Wait(3f);
 		Assert.False(level.active);
 		Assert.Equal(GameCamera.CameraMode.Menu, Cam.mode);
+		Assert.False(roof.activeSelf);
 		Host.Tap(Main.instance.levelSelect.backButton.gameObject);
 		Wait(3f);
 		Assert.True(level.active);
+		Assert.True(roof.activeSelf);
 		Assert.Equal(GameCamera.CameraMode.Follow, Cam.mode);
 		Assert.Equal(Main.Location.GAME, Main.instance.location);
 		Assert.Empty(Host.errors);
@@ -172,6 +189,15 @@ public class LevelFlowTests : GameTest {
 		Input.SetTouches();
 		Wait(1.5f);
 		Assert.Equal(40f, camera.fieldOfView, 1);
+		foreach (float dx in new[] { 30f, -30f }) { // two fingers slide sideways together: look around, up to 40°
+			Input.SetTouches(new Touch { position = new Vector2(500, 500), deltaPosition = new Vector2(dx, 0) },
+				new Touch { fingerId = 1, position = new Vector2(900, 500), deltaPosition = new Vector2(dx, 0) });
+			Wait(0.5f);
+			Assert.Equal(dx > 0 ? 40f : -40f, Cam.lookH);
+		}
+		Input.SetTouches();
+		Wait(0.1f);
+		Assert.Equal(0f, Cam.lookH);
 	}
 
 	// J40
@@ -241,6 +267,13 @@ public class LevelFlowTests : GameTest {
 			scene.sceneCamera.enabled = false;
 			scene.duration = 2f;
 			l.cutScenes = new CutScene[] { scene };
+			View view = Make<View>("cutView", l);
+			view.isCutScene = true;
+			view.duration = 2f;
+			view.camera = Make<Camera>("cutCamera", view);
+			view.camera.fieldOfView = 20f;
+			view.camera.enabled = false;
+			l.views = new View[] { view };
 		});
 		level.ShowCutScene(0);
 		Wait(0.5f);
@@ -250,6 +283,21 @@ public class LevelFlowTests : GameTest {
 		Wait(2f);
 		Assert.Equal(GameCamera.CameraMode.Follow, Cam.mode);
 		Assert.True(LevelUI.instance.content.activeSelf);
+		// A cut-scene view: UI off at once, camera to the view after the delay, back after its duration.
+		level.ShowCutScene(0, 1f, true);
+		Assert.False(LevelUI.instance.content.activeSelf);
+		Wait(2.5f);
+		Assert.Equal(GameCamera.CameraMode.View, Cam.mode);
+		Assert.Equal(20f, Cam.GetComponent<Camera>().fieldOfView, 0);
+		Wait(2.5f);
+		Assert.Equal(GameCamera.CameraMode.Follow, Cam.mode);
+		Assert.True(LevelUI.instance.content.activeSelf);
+		level.views[0].isFinal = true; // a final one stays
+		level.ShowCutScene(0, 0.5f, true);
+		Wait(5f);
+		Assert.Equal(GameCamera.CameraMode.View, Cam.mode);
+		Assert.False(LevelUI.instance.content.activeSelf);
+		Assert.Empty(Host.errors);
 	}
 
 	// J45
