@@ -4,7 +4,7 @@ namespace Tayx.Graphy
 {
 	public class GraphyManager
 	{
-		public enum ModuleState { Full, Basic, Off }
-		public enum ModulePosition { TopLeft, TopRight, BottomLeft, BottomRight }
+		public enum ModuleState { }
+		public enum ModulePosition { }
 	}
 }

@@ -7,19 +7,14 @@ namespace UnityEngine.AI
 		Vector3 target;
 
 		public float speed { get; set; } = 3.5f;
-		public float angularSpeed { get; set; } = 120f;
-		public float acceleration { get; set; } = 8f;
 		public float stoppingDistance { get; set; }
-		public float baseOffset { get; set; }
 		public bool isStopped { get; set; }
 		public bool updateRotation { get; set; } = true;
 		public bool updatePosition { get; set; } = true;
 		public int areaMask { get; set; } = NavMesh.AllAreas;
 		public bool hasPath { get; private set; }
 		public bool pathPending => false;
-		public bool isOnNavMesh => isActiveAndEnabled;
 		public Vector3 velocity { get; set; }
-		public Vector3 destination { get => hasPath ? target : transform.position; set => SetDestination(value); }
 		public float remainingDistance => hasPath ? Vector3.Distance(transform.position, target) : 0f;
 
 		public bool SetDestination(Vector3 target)
@@ -66,10 +61,7 @@ namespace UnityEngine.AI
 		}
 	}
 
-	public class NavMeshObstacle : Behaviour
-	{
-		public bool carving { get; set; }
-	}
+	public class NavMeshObstacle : Behaviour { }
 
 	public static class NavMesh
 	{

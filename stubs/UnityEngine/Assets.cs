@@ -20,7 +20,6 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 
 		public Material(Shader shader)
 		{
@@ -34,7 +33,6 @@ namespace UnityEngine
 			shader = source.shader;
 			name = source.name;
 			colors = new Dictionary<string, Color>(source.colors);
-			floats = new Dictionary<string, float>(source.floats);
 			mainTexture = source.mainTexture;
 			mainTextureOffset = source.mainTextureOffset;
 			mainTextureScale = source.mainTextureScale;
@@ -45,13 +43,9 @@ namespace UnityEngine
 		public Texture mainTexture { get; set; }
 		public Vector2 mainTextureOffset { get; set; }
 		public Vector2 mainTextureScale { get; set; } = new Vector2(1f, 1f);
-		public int renderQueue { get; set; } = 2000;
 
 		public void SetColor(string propertyName, Color value) => colors[propertyName] = value;
 		public Color GetColor(string propertyName) => colors.TryGetValue(propertyName, out Color c) ? c : new Color(0f, 0f, 0f, 0f);
-		public bool HasProperty(string propertyName) => colors.ContainsKey(propertyName) || floats.ContainsKey(propertyName);
-		public void SetFloat(string propertyName, float value) => floats[propertyName] = value;
-		public float GetFloat(string propertyName) => floats.TryGetValue(propertyName, out float f) ? f : 0f;
 	}
 
 	public class Mesh : Object { }
@@ -80,13 +74,11 @@ namespace UnityEngine
 		}
 
 		public Texture2D texture { get; }
-		public Rect rect => new Rect(0f, 0f, texture.width, texture.height);
 	}
 
 	public class Font : Object
 	{
 		public Font() { }
-		public Font(string name) { this.name = name; }
 	}
 
 	public class TextAsset : Object
@@ -94,7 +86,6 @@ namespace UnityEngine
 		public TextAsset() : this("") { }
 		public TextAsset(string text) { this.text = text; }
 		public string text { get; }
-		public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
 		public override string ToString() => text;
 	}
 

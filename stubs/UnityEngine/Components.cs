@@ -14,8 +14,6 @@ namespace UnityEngine
 		public bool enabled { get; set; } = true;
 		public string sortingLayerName { get; set; } = "Default";
 		public int sortingOrder { get; set; }
-		public bool isVisible => enabled && go.activeInHierarchy;
-		public Bounds bounds => Collider.WorldBox(transform, Vector3.zero, Vector3.one);
 
 		public Material sharedMaterial
 		{
@@ -35,14 +33,6 @@ namespace UnityEngine
 			set { sharedMaterial = value; ownsMaterials = true; }
 		}
 
-		public Material[] materials
-		{
-			get { if (!ownsMaterials) OwnMaterials(); return (Material[])mats.Clone(); }
-			set { mats = (Material[])value.Clone(); ownsMaterials = true; }
-		}
-
-		public Material[] sharedMaterials { get => (Material[])mats.Clone(); set { mats = (Material[])value.Clone(); ownsMaterials = false; } }
-
 		void OwnMaterials()
 		{
 			for (int i = 0; i < mats.Length; i++)
@@ -55,17 +45,12 @@ namespace UnityEngine
 
 	public class MeshRenderer : Renderer { }
 
-	public class SkinnedMeshRenderer : Renderer
-	{
-		public Mesh sharedMesh { get; set; }
-	}
+	public class SkinnedMeshRenderer : Renderer { }
 
 	public class SpriteRenderer : Renderer
 	{
 		public Sprite sprite { get; set; }
 		public Color color { get; set; } = Color.white;
-		public bool flipX { get; set; }
-		public bool flipY { get; set; }
 	}
 
 	public class LineRenderer : Renderer
@@ -84,34 +69,26 @@ namespace UnityEngine
 
 		public void SetPosition(int index, Vector3 position) => points[index] = position;
 		public Vector3 GetPosition(int index) => points[index];
-		public void SetPositions(Vector3[] positions) { points = new List<Vector3>(positions); }
 		public float startWidth { get; set; } = 1f;
 		public float endWidth { get; set; } = 1f;
-		public float widthMultiplier { get; set; } = 1f;
 		public Color startColor { get; set; } = Color.white;
 		public Color endColor { get; set; } = Color.white;
 		public Gradient colorGradient { get; set; } = new Gradient();
 		public bool useWorldSpace { get; set; } = true;
-		public bool loop { get; set; }
 	}
 
 	public class MeshFilter : Component
 	{
 		public Mesh mesh { get; set; }
-		public Mesh sharedMesh { get => mesh; set => mesh = value; }
 	}
 
 	public class ParticleSystem : Component
 	{
 		public bool isPlaying { get; private set; }
-		public bool isPaused { get; private set; }
-		public bool isStopped => !isPlaying && !isPaused;
 		public void Play() => Play(true);
-		public void Play(bool withChildren) { isPlaying = true; isPaused = false; }
+		public void Play(bool withChildren) { isPlaying = true; }
 		public void Stop() => Stop(true);
-		public void Stop(bool withChildren) { isPlaying = false; isPaused = false; }
-		public void Pause() { if (isPlaying) { isPlaying = false; isPaused = true; } }
-		public void Clear() { }
+		public void Stop(bool withChildren) { isPlaying = false; }
 	}
 
 	// The animator keeps the parameters it is given (values, by name), the triggers set in order and the last state
@@ -122,7 +99,6 @@ namespace UnityEngine
 		public readonly Dictionary<string, object> values = new Dictionary<string, object>();
 		public readonly List<string> triggers = new List<string>();
 		public string playedState;
-		public float speed { get; set; } = 1f;
 
 		public static int StringToHash(string name)
 		{
@@ -135,22 +111,14 @@ namespace UnityEngine
 		static string NameOf(int hash) => hashNames.TryGetValue(hash, out string n) ? n : hash.ToString();
 
 		public void SetBool(string name, bool value) => values[name] = value;
-		public void SetBool(int id, bool value) => values[NameOf(id)] = value;
 		public void SetFloat(string name, float value) => values[name] = value;
-		public void SetFloat(int id, float value) => values[NameOf(id)] = value;
 		public void SetInteger(string name, int value) => values[name] = value;
-		public void SetInteger(int id, int value) => values[NameOf(id)] = value;
 		public void SetTrigger(string name) { values[name] = true; triggers.Add(name); }
 		public void SetTrigger(int id) => SetTrigger(NameOf(id));
-		public void ResetTrigger(string name) => values.Remove(name);
-		public void ResetTrigger(int id) => ResetTrigger(NameOf(id));
 		public bool GetBool(string name) => values.TryGetValue(name, out object v) && v is bool b && b;
 		public float GetFloat(string name) => values.TryGetValue(name, out object v) && v is float f ? f : 0f;
 		public int GetInteger(string name) => values.TryGetValue(name, out object v) && v is int i ? i : 0;
 		public void Play(string stateName) => playedState = stateName;
-		public void Play(string stateName, int layer) => playedState = stateName;
-		public void Play(string stateName, int layer, float normalizedTime) => playedState = stateName;
-		public void Play(int stateNameHash) => playedState = NameOf(stateNameHash);
 	}
 
 	// Plays nothing: a clip "plays" for its length (a looping one until stopped).
@@ -166,8 +134,6 @@ namespace UnityEngine
 		public bool loop { get; set; }
 		public bool playOnAwake { get; set; } = true;
 		public float time { get; set; }
-		public float spatialBlend { get; set; }
-		public AudioClip lastOneShot { get; private set; }
 		public bool isPlaying => playing && !paused;
 
 		public void Play()
@@ -185,8 +151,6 @@ namespace UnityEngine
 			delay = seconds;
 		}
 
-		public void PlayOneShot(AudioClip oneShot) => lastOneShot = oneShot;
-		public void PlayOneShot(AudioClip oneShot, float volumeScale) => lastOneShot = oneShot;
 		public void Stop() { playing = paused = false; time = 0f; }
 		public void Pause() => paused = playing;
 		public void UnPause() => paused = false;
@@ -203,15 +167,10 @@ namespace UnityEngine
 	public class Light : Behaviour
 	{
 		public float intensity { get; set; } = 1f;
-		public Color color { get; set; } = Color.white;
-		public float range { get; set; } = 10f;
 	}
 
 	[RequireComponent(typeof(RectTransform))]
-	public class Canvas : Behaviour
-	{
-		public int sortingOrder { get; set; }
-	}
+	public class Canvas : Behaviour { }
 
 	// A pinhole camera looking along its transform's +Z with a vertical field of view over Screen.width x height.
 	public class Camera : Behaviour
@@ -236,9 +195,7 @@ namespace UnityEngine
 
 		public float fieldOfView { get; set; } = 60f;
 		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
 		public float aspect => (float)Screen.width / Screen.height;
-		public Color backgroundColor { get; set; } = Color.black;
 
 		float TanHalf => (float)Math.Tan(fieldOfView * 0.5 * Math.PI / 180.0);
 
@@ -263,7 +220,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 ViewportToScreenPoint(Vector3 v) => new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
-		public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
 		public Vector3 ViewportToWorldPoint(Vector3 v) => ScreenToWorldPoint(ViewportToScreenPoint(v));
 
 		public Ray ScreenPointToRay(Vector3 p)
@@ -285,7 +241,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
-		public bool isTrigger { get; set; }
 		internal virtual Vector3 LocalCenter => Vector3.zero;
 		internal virtual Vector3 LocalSize => Vector3.one;
 
@@ -333,22 +288,14 @@ namespace UnityEngine
 		internal override Vector3 LocalSize => size;
 	}
 
-	public class MeshCollider : Collider
-	{
-		public Mesh sharedMesh { get; set; }
-		public bool convex { get; set; }
-	}
+	public class MeshCollider : Collider { }
 
 	public static class Physics
 	{
 		public const int DefaultRaycastLayers = ~(1 << 2);
-		public const int AllLayers = ~0;
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
 			Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-			Raycast(new Ray(origin, direction), out _, maxDistance, layerMask);
 
 		// The nearest enabled collider on an active object whose box the ray enters within maxDistance.
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)

@@ -25,24 +25,17 @@ namespace UnityEngine.EventSystems
 
 	public class BaseEventData
 	{
-		public BaseEventData(EventSystem eventSystem) { currentInputModule = eventSystem; }
-		internal EventSystem currentInputModule;
-		public bool used { get; private set; }
-		public void Use() => used = true;
+		public BaseEventData(EventSystem eventSystem) { }
 	}
 
 	public class PointerEventData : BaseEventData
 	{
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 		public Vector2 position { get; set; }
-		public Vector2 delta { get; set; }
-		public Vector2 pressPosition { get; set; }
-		public int pointerId { get; set; }
 	}
 
 	public struct RaycastResult
 	{
 		public GameObject gameObject { get; set; }
-		public float distance;
 	}
 }

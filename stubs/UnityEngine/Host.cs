@@ -20,7 +20,6 @@ namespace UnityEngine
 		internal static bool inStep;
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<Object> pendingDestroy = new List<Object>();
-		internal static readonly List<(Object obj, double time)> delayedDestroy = new List<(Object, double)>();
 		internal static readonly List<Invocation> invokes = new List<Invocation>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 
@@ -32,8 +31,6 @@ namespace UnityEngine
 			internal double due;
 			internal float repeat;
 		}
-
-		public static IEnumerable<GameObject> AllObjects => objects.FindAll(g => !g.destroyed);
 
 		internal static void Register(GameObject go)
 		{
@@ -51,11 +48,6 @@ namespace UnityEngine
 				Time.unscaledTime += frameTime;
 				Input.BeginFrame();
 				SceneManager.ProcessPending();
-				foreach (var d in delayedDestroy.FindAll(d => d.time <= now + 1e-6))
-				{
-					delayedDestroy.Remove(d);
-					Object.Destroy(d.obj);
-				}
 
 				foreach (Component c in Live())
 					if (c is MonoBehaviour mb && !mb.started && mb.live)
@@ -207,7 +199,6 @@ namespace UnityEngine
 			}
 			objects.Clear();
 			pendingDestroy.Clear();
-			delayedDestroy.Clear();
 			invokes.Clear();
 			coroutines.Clear();
 			errors.Clear();

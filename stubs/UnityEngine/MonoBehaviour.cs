@@ -29,7 +29,6 @@ namespace UnityEngine
 		public void CancelInvoke(string methodName) => Host.invokes.RemoveAll(i => ReferenceEquals(i.target, this) && i.name == methodName);
 
 		public bool IsInvoking(string methodName) => Host.invokes.Exists(i => ReferenceEquals(i.target, this) && i.name == methodName);
-		public bool IsInvoking() => Host.invokes.Exists(i => ReferenceEquals(i.target, this));
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
@@ -50,7 +49,6 @@ namespace UnityEngine
 			if (routine != null) routine.done = true;
 		}
 
-		public void StopCoroutine(IEnumerator routine) => Host.StopCoroutines(this, routine);
 		public void StopAllCoroutines() => Host.StopCoroutines(this, null);
 	}
 

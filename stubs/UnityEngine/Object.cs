@@ -16,8 +16,6 @@ namespace UnityEngine
 
 		public virtual string name { get => objectName; set => objectName = value; }
 
-		public int GetInstanceID() => id;
-
 		public override string ToString() => name + " (" + GetType().FullName + ")";
 		public override bool Equals(object other) => other is Object o ? this == o : other == null && IsNull(this);
 		public override int GetHashCode() => id;
@@ -41,17 +39,6 @@ namespace UnityEngine
 			else Host.TearDown(obj);
 		}
 
-		public static void Destroy(Object obj, float t)
-		{
-			if (t <= 0f) { Destroy(obj); return; }
-			Host.delayedDestroy.Add((obj, Host.now + t));
-		}
-
-		public static void DestroyImmediate(Object obj)
-		{
-			if (!IsNull(obj)) Host.TearDown(obj);
-		}
-
 		public static void DontDestroyOnLoad(Object obj)
 		{
 			GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
@@ -60,21 +47,11 @@ namespace UnityEngine
 		}
 
 		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-		public static T FindObjectOfType<T>(bool includeInactive) where T : Object => (T)FindObjectOfType(typeof(T), includeInactive);
 
 		public static Object FindObjectOfType(Type type, bool includeInactive = false)
 		{
 			foreach (Object o in Find(type, includeInactive)) return o;
 			return null;
-		}
-
-		public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType<T>(false);
-
-		public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object
-		{
-			var list = new List<T>();
-			foreach (Object o in Find(typeof(T), includeInactive)) list.Add((T)o);
-			return list.ToArray();
 		}
 
 		static IEnumerable<Object> Find(Type type, bool includeInactive)
@@ -88,16 +65,7 @@ namespace UnityEngine
 			}
 		}
 
-		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null, false, null);
 		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Instantiate(original, parent, false, null);
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
-			(T)Cloner.Instantiate(original, parent, worldPositionStays, null);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-			(T)Cloner.Instantiate(original, null, false, (position, rotation));
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-			(T)Cloner.Instantiate(original, parent, false, (position, rotation));
-		public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, false, null);
-		public static Object Instantiate(Object original, Transform parent) => Cloner.Instantiate(original, parent, false, null);
 
 		internal Object ShallowCopy()
 		{
@@ -149,9 +117,7 @@ namespace UnityEngine
 		public GameObject gameObject => this;
 		public int layer { get; set; }
 		public string tag { get; set; } = "Untagged";
-		public bool CompareTag(string t) => tag == t;
 		public bool activeSelf => active;
-		public bool isStatic { get; set; }
 
 		public bool activeInHierarchy
 		{
@@ -162,8 +128,6 @@ namespace UnityEngine
 				return !destroyed;
 			}
 		}
-
-		public SceneManagement.Scene scene => new SceneManagement.Scene(transformRef.root.gameObject.sceneData);
 
 		public void SetActive(bool value)
 		{
@@ -177,12 +141,8 @@ namespace UnityEngine
 		public Component AddComponent(Type type)
 		{
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-				{
-					if (t == null) continue;
-					if (t == typeof(RectTransform)) UseRectTransform();
-					else if (GetComponent(t) == null) AddComponent(t);
-				}
+				if (req.m_Type0 == typeof(RectTransform)) UseRectTransform();
+				else if (GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.go = this;
 			Cloner.FillEmptyArrays(c);
@@ -268,13 +228,6 @@ namespace UnityEngine
 			}
 			return default;
 		}
-
-		public static GameObject Find(string name)
-		{
-			foreach (GameObject go in Host.objects)
-				if (go.name == name && go.activeInHierarchy) return go;
-			return null;
-		}
 	}
 
 	public class Component : Object
@@ -286,16 +239,10 @@ namespace UnityEngine
 		public GameObject gameObject => go;
 		public Transform transform => go?.transformRef;
 		public override string name { get => go != null ? go.name : base.name; set { if (go != null) go.name = value; else base.name = value; } }
-		public string tag { get => go.tag; set => go.tag = value; }
-		public bool CompareTag(string t) => go.tag == t;
 
 		public T GetComponent<T>() => go.GetComponent<T>();
-		public Component GetComponent(Type type) => go.GetComponent(type);
 		public T[] GetComponents<T>() => go.GetComponents<T>();
 		public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
-		public T GetComponentInChildren<T>(bool includeInactive) => go.GetComponentInChildren<T>(includeInactive);
-		public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
-		public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
 		public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
 
 		internal virtual bool IsEnabled => true;

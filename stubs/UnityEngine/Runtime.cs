@@ -10,14 +10,10 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime => Host.frameTime * timeScale;
-		public static float unscaledDeltaTime => Host.frameTime;
 		public static float time => (float)Host.now;
-		public static float timeSinceLevelLoad => time;
 		public static float timeScale { get; set; } = 1f;
-		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static int frameCount { get; internal set; }
 		public static float unscaledTime { get; internal set; }
-		public static float realtimeSinceStartup => unscaledTime;
 
 		internal static void ResetClock()
 		{
@@ -33,7 +29,7 @@ namespace UnityEngine
 		public static int height { get; set; } = 1080;
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Stationary = 2 }
 
 	public struct Touch
 	{
@@ -41,16 +37,13 @@ namespace UnityEngine
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
-		public int tapCount { get; set; }
 	}
 
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
+		Escape = 27, Space = 32,
 		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Delete = 127, UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-		Mouse0 = 323, Mouse1, Mouse2
+		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
 	}
 
 	// The host sets the input state. A pressed key is "down" during the next Step only.
@@ -63,11 +56,9 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get; set; }
 		public static void PressKey(KeyCode key) => pressed.Add(key);
 		public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-		public static bool GetKey(KeyCode key) => down.Contains(key);
 		public static void SetTouches(params Touch[] touches) => touchList = (Touch[])(touches ?? new Touch[0]).Clone();
 		public static int touchCount => touchList.Length;
 		public static Touch GetTouch(int index) => touchList[index];
-		public static Touch[] touches => (Touch[])touchList.Clone();
 
 		internal static void BeginFrame()
 		{
@@ -89,10 +80,7 @@ namespace UnityEngine
 
 	public enum SystemLanguage
 	{
-		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
-		Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean,
-		Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian,
-		Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
+		English = 10, German = 15
 	}
 
 	public static class Application
@@ -114,7 +102,6 @@ namespace UnityEngine
 
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 		public static int targetFrameRate { get; set; } = -1;
-		public static bool isPlaying => true;
 
 		public static void OpenURL(string url)
 		{
@@ -140,18 +127,7 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) => Console.WriteLine(message);
-		public static void Log(object message, Object context) => Console.WriteLine(message);
-		public static void LogFormat(string format, params object[] args) => Console.WriteLine(format, args);
-		public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
-		public static void LogWarning(object message, Object context) => LogWarning(message);
 		public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
-		public static void LogError(object message, Object context) => LogError(message);
-
-		public static void LogException(Exception exception)
-		{
-			string at = exception.StackTrace?.Split('\n')[0].Trim() ?? "";
-			Console.Error.WriteLine(exception.GetType().Name + ": " + exception.Message + (at.Length > 0 ? "\n  " + at : ""));
-		}
 	}
 
 	// Text assets are files under root (path without extension). There is no art or sound: a request for a
@@ -224,10 +200,8 @@ namespace UnityEngine
 		public string url { get; }
 		public bool isDone => Time.frameCount > frame;
 		public override bool keepWaiting => !isDone;
-		public float progress => isDone ? 1f : 0f;
 		public string error => isDone ? "offline" : null;
 		public string text => "";
-		public byte[] bytes => new byte[0];
 		public Texture2D texture => null;
 		public void Dispose() { }
 	}
@@ -235,8 +209,6 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
-		public float progress => isDone ? 1f : 0f;
-		public bool allowSceneActivation { get; set; } = true;
 	}
 
 	public abstract class PropertyAttribute : Attribute { }
@@ -265,36 +237,15 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1, m_Type2;
+		public Type m_Type0;
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2) { m_Type2 = requiredComponent3; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class CreateAssetMenuAttribute : Attribute
-	{
-		public string menuName { get; set; }
-		public string fileName { get; set; }
-		public int order { get; set; }
-	}
+	public sealed class CreateAssetMenuAttribute : Attribute { }
 
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class ExecuteInEditMode : Attribute { }
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class RangeAttribute : PropertyAttribute
-	{
-		public readonly float min, max;
-		public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public class TooltipAttribute : PropertyAttribute
-	{
-		public readonly string tooltip;
-		public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
-	}
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public class TextAreaAttribute : PropertyAttribute

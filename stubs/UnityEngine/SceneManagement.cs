@@ -13,7 +13,6 @@ namespace UnityEngine.SceneManagement
 	{
 		internal int handle;
 		internal string name;
-		internal int buildIndex;
 		internal bool loaded;
 	}
 
@@ -24,7 +23,6 @@ namespace UnityEngine.SceneManagement
 		internal Scene(SceneData data) { this.data = data; }
 
 		public string name => data?.name;
-		public int buildIndex => data != null ? data.buildIndex : -1;
 		public bool isLoaded => data != null && data.loaded;
 		public int handle => data != null ? data.handle : 0;
 		public bool IsValid() => data != null;
@@ -37,8 +35,6 @@ namespace UnityEngine.SceneManagement
 				if (!go.destroyed && go.transform.parentRef == null && go.sceneData == data) roots.Add(go);
 			return roots.ToArray();
 		}
-
-		public int rootCount => GetRootGameObjects().Length;
 
 		public static bool operator ==(Scene a, Scene b) => a.data == b.data;
 		public static bool operator !=(Scene a, Scene b) => a.data != b.data;
@@ -54,7 +50,7 @@ namespace UnityEngine.SceneManagement
 		static readonly List<(int buildIndex, LoadSceneMode mode, AsyncOperation op)> loads = new List<(int, LoadSceneMode, AsyncOperation)>();
 		static SceneData active, building;
 		static int lastHandle;
-		internal static readonly SceneData dontDestroyScene = new SceneData { handle = -1, name = "DontDestroyOnLoad", buildIndex = -1, loaded = true };
+		internal static readonly SceneData dontDestroyScene = new SceneData { handle = -1, name = "DontDestroyOnLoad", loaded = true };
 
 		public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
@@ -67,12 +63,12 @@ namespace UnityEngine.SceneManagement
 			loads.Clear();
 			sceneLoaded = null;
 			building = null;
-			active = NewScene("Main", 0);
+			active = NewScene("Main");
 		}
 
-		static SceneData NewScene(string name, int buildIndex)
+		static SceneData NewScene(string name)
 		{
-			var s = new SceneData { handle = ++lastHandle, name = name, buildIndex = buildIndex, loaded = true };
+			var s = new SceneData { handle = ++lastHandle, name = name, loaded = true };
 			scenes.Add(s);
 			return s;
 		}
@@ -84,7 +80,6 @@ namespace UnityEngine.SceneManagement
 
 		public static int sceneCount => scenes.Count;
 		public static Scene GetSceneAt(int index) => new Scene(scenes[index]);
-		public static Scene GetActiveScene() => new Scene(active);
 
 		public static bool SetActiveScene(Scene scene)
 		{
@@ -93,8 +88,6 @@ namespace UnityEngine.SceneManagement
 			active = scene.Data;
 			return true;
 		}
-
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single);
 
 		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode)
 		{
@@ -129,7 +122,7 @@ namespace UnityEngine.SceneManagement
 				loads.RemoveAt(0);
 				if (mode == LoadSceneMode.Single)
 					foreach (SceneData s in scenes.ToArray()) Unload(s);
-				SceneData scene = NewScene("Scene" + buildIndex, buildIndex);
+				SceneData scene = NewScene("Scene" + buildIndex);
 				if (mode == LoadSceneMode.Single || active == null) active = scene;
 				building = scene;
 				try

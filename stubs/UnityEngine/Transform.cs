@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
+	public enum Space { Self = 1 }
 
 	public class Transform : Component
 	{
@@ -38,12 +38,10 @@ namespace UnityEngine
 			set => localRot = (parentRef == null ? value : Quaternion.Inverse(parentRef.rotation) * value).normalized;
 		}
 
-		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 		public Vector3 lossyScale => parentRef == null ? localScl : Vector3.Scale(parentRef.lossyScale, localScl);
 
 		public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
 		public Vector3 right => rotation * Vector3.right;
-		public Vector3 up => rotation * Vector3.up;
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
@@ -59,15 +57,10 @@ namespace UnityEngine
 		}
 
 		public Vector3 TransformDirection(Vector3 d) => rotation * d;
-		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-		public Vector3 TransformVector(Vector3 v) => TransformPoint(v) - TransformPoint(Vector3.zero);
 
 		public Transform parent { get => parentRef; set => SetParent(value, true); }
 		public Transform root { get { Transform t = this; while (t.parentRef != null) t = t.parentRef; return t; } }
 		public int childCount => children.Count;
-		public Transform GetChild(int index) => children[index];
-
-		public void SetParent(Transform p) => SetParent(p, true);
 
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
@@ -90,13 +83,6 @@ namespace UnityEngine
 
 		static float Div(float a, float b) => b == 0f ? a : a / b;
 
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; t != null; t = t.parentRef)
-				if (t == p) return true;
-			return false;
-		}
-
 		public Transform Find(string path)
 		{
 			Transform t = this;
@@ -111,9 +97,7 @@ namespace UnityEngine
 			return t;
 		}
 
-		public int GetSiblingIndex() => parentRef == null ? 0 : parentRef.children.IndexOf(this);
 		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-		public void SetAsFirstSibling() => SetSiblingIndex(0);
 
 		public void SetSiblingIndex(int index)
 		{
@@ -124,7 +108,6 @@ namespace UnityEngine
 		}
 
 		public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-		public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
 		public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
 
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
@@ -142,7 +125,6 @@ namespace UnityEngine
 			else rotation = q * rotation;
 		}
 
-		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z), Space.Self);
 		public void Rotate(Vector3 axis, float angle) => Rotate(axis, angle, Space.Self);
 
 		public void Rotate(Vector3 axis, float angle, Space relativeTo)
@@ -150,13 +132,6 @@ namespace UnityEngine
 			Quaternion q = Quaternion.AngleAxis(angle, axis);
 			if (relativeTo == Space.Self) localRotation = localRot * q;
 			else rotation = q * rotation;
-		}
-
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
 		}
 
 		public void Translate(Vector3 translation) => Translate(translation, Space.Self);
@@ -169,10 +144,5 @@ namespace UnityEngine
 	public sealed class RectTransform : Transform
 	{
 		public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
-		public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
-		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-		public Rect rect => new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y);
 	}
 }

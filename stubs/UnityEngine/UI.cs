@@ -9,7 +9,6 @@ namespace UnityEngine.UI
 	public abstract class Graphic : UIBehaviour
 	{
 		public virtual Color color { get; set; } = Color.white;
-		public bool raycastTarget { get; set; } = true;
 		public RectTransform rectTransform => transform as RectTransform;
 		public virtual void SetNativeSize() { }
 	}
@@ -21,14 +20,11 @@ namespace UnityEngine.UI
 		public string text { get; set; } = "";
 		public Font font { get; set; }
 		public FontStyle fontStyle { get; set; }
-		public int fontSize { get; set; } = 14;
 	}
 
 	public class Image : MaskableGraphic
 	{
 		public Sprite sprite { get; set; }
-		public float fillAmount { get; set; } = 1f;
-		public bool preserveAspect { get; set; }
 
 		public override void SetNativeSize()
 		{
