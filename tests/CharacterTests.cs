@@ -39,16 +39,7 @@ public class CharacterTests : GameTest {
 
 	/// <summary>Drags the item over frames and drops its copy on the character.</summary>
 	static void DropOn(string type, Component target) {
-		InventoryItem item = Collect(type);
-		Vector3 from = item.image.transform.position, to = Camera.main.WorldToScreenPoint(target.transform.position);
-		Input.mousePosition = from;
-		item.OnPointerDown();
-		for (int i = 1; i <= 6; i++) {
-			Input.mousePosition = Vector3.Lerp(from, to - new Vector3(0, 60, 0), i / 6f);
-			Host.Step();
-		}
-		item.OnPointerUp();
-		Wait(1.5f);
+		DragItem(Collect(type), Camera.main.WorldToScreenPoint(target.transform.position));
 	}
 
 	/// <summary>Selects the item with a tap, then taps the character.</summary>

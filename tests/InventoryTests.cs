@@ -18,19 +18,6 @@ public class InventoryTests : GameTest {
 		return Inventory.instance.GetItemOfType(type);
 	}
 
-	/// <summary>Presses on the item and drags it over frames so the dragged copy lands on screen point to.</summary>
-	static void Drag(InventoryItem item, Vector3 to) {
-		Vector3 from = item.image.transform.position;
-		Input.mousePosition = from;
-		item.OnPointerDown();
-		for (int i = 1; i <= 6; i++) {
-			Input.mousePosition = Vector3.Lerp(from, to - new Vector3(0, 60, 0), i / 6f);
-			Host.Step();
-		}
-		item.OnPointerUp();
-		Wait(1.5f);
-	}
-
 	static Vector3 Screen(Component c) => Camera.main.WorldToScreenPoint(c.transform.position);
 
 	static T Part<T>(Level l, string name, float x) where T : Component {
@@ -119,7 +106,7 @@ public class InventoryTests : GameTest {
 		Play<Level>(11);
 		InventoryItem key = Collect("Key01");
 		var seen = Events();
-		Drag(key, new Vector3(900, 900, 0));
+		DragItem(key, new Vector3(900, 900, 0));
 		Assert.Equal(new[] { EventManager.InventoryEventType.Select, EventManager.InventoryEventType.Drop }, seen);
 		Assert.Equal(1, key.quantity);
 		Assert.False(key.dragImage.gameObject.activeSelf);
@@ -135,7 +122,7 @@ public class InventoryTests : GameTest {
 		InventoryItem engine = Collect("Engine03");
 		InventoryItem propeller = Collect("Propeller03");
 		var seen = Events();
-		Drag(engine, propeller.image.transform.position);
+		DragItem(engine, propeller.image.transform.position);
 		Wait(1.2f);
 		Assert.Null(Inventory.instance.GetItemOfType("Engine03"));
 		Assert.Null(Inventory.instance.GetItemOfType("Propeller03"));
@@ -155,7 +142,7 @@ public class InventoryTests : GameTest {
 			l.components = new BaseComponent[] { door };
 		});
 		Collect("Key01", 2);
-		Drag(Inventory.instance.GetItemOfType("Key01"), Screen(door));
+		DragItem(Inventory.instance.GetItemOfType("Key01"), Screen(door));
 		Assert.Equal("Key01", door.itemUsed);
 		Assert.Null(Host.FindActive("door"));
 		Assert.Equal(1, Inventory.instance.GetItemOfType("Key01").quantity);
@@ -171,7 +158,7 @@ public class InventoryTests : GameTest {
 			dog.itemToGive = "Cloth06";
 			l.components = new BaseComponent[] { dog };
 		});
-		Drag(Collect("Cloth06"), Screen(dog));
+		DragItem(Collect("Cloth06"), Screen(dog));
 		Assert.True(dog.gotItem);
 		Assert.Equal(1, dog.state);
 		Assert.Equal(-1, Inventory.instance.GetSlotPositionOfType("Cloth06"));
@@ -213,7 +200,7 @@ public class InventoryTests : GameTest {
 		Wait(0.5f);
 		Assert.True(engine.active && propeller.active);
 		Assert.NotEqual(Vector3.one, engine.image.transform.localScale);
-		Drag(engine, new Vector3(900, 900, 0));
+		DragItem(engine, new Vector3(900, 900, 0));
 		Assert.False(engine.active);
 		Assert.Equal(Vector3.one, engine.image.transform.localScale);
 		Assert.Empty(Host.errors);

@@ -50,18 +50,6 @@ public class LevelScriptTests : GameTest {
 		return l.interactables[index] = ia;
 	}
 
-	/// <summary>Drags a dial round its centre by degrees (counterclockwise positive), then lets go.</summary>
-	static void Turn(Component dial, float degrees) {
-		Host.MouseDown(dial.gameObject);
-		Vector3 c = Input.mousePosition;
-		for (float a = 0; Mathf.Abs(a) <= Mathf.Abs(degrees); a += Mathf.Sign(degrees) * 30f) {
-			Input.mousePosition = c + 100f * new Vector3(Mathf.Cos(a * Mathf.Deg2Rad), Mathf.Sin(a * Mathf.Deg2Rad), 0f);
-			Host.Step();
-		}
-		Wait(1f);
-		Host.MouseUp(dial.gameObject);
-	}
-
 	/// <summary>Where c shows on screen: an inventory item's image, or a scene object through the (moving) camera.</summary>
 	static Vector3 At(Component c) => c is InventoryItem item ? item.image.transform.position : Camera.main.WorldToScreenPoint(c.transform.position);
 
@@ -83,16 +71,7 @@ public class LevelScriptTests : GameTest {
 			Inventory.instance.CollectItem(type, new Vector3(500, 500, 0));
 			Wait(1.2f);
 		}
-		InventoryItem item = Inventory.instance.GetItemOfType(type);
-		Vector3 from = item.image.transform.position;
-		Input.mousePosition = from;
-		item.OnPointerDown();
-		for (int i = 1; i <= 6; i++) {
-			Input.mousePosition = Vector3.Lerp(from, At(target) - new Vector3(0, 60, 0), i / 6f);
-			Host.Step();
-		}
-		item.OnPointerUp();
-		Wait(1f);
+		DragItem(Inventory.instance.GetItemOfType(type), At(target));
 	}
 
 	/// <summary>What chapter 1's earlier levels show in their solved state.</summary>

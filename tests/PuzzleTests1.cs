@@ -81,33 +81,13 @@ public class PuzzleTests1 : GameTest {
 		Wait(0.5f);
 	}
 
-	/// <summary>Drags a dial by degrees around its screen centre (positive: counterclockwise).</summary>
-	static void Turn(Rotator r, float degrees) {
-		Host.MouseDown(r.gameObject);
-		Vector3 c = Input.mousePosition;
-		for (float a = 0f; ; a += Math.Sign(degrees) * 30f) {
-			if (Math.Abs(a) > Math.Abs(degrees)) a = degrees;
-			Input.mousePosition = c + 100f * new Vector3(Mathf.Cos(a * Mathf.Deg2Rad), Mathf.Sin(a * Mathf.Deg2Rad), 0f);
-			Host.Step();
-			if (a == degrees) break;
-		}
-		Wait(1.5f);
-		Host.MouseUp(r.gameObject);
-		Wait(0.5f);
-	}
-
 	/// <summary>Drags the item from the inventory (collected first if missing) and drops it on the target.</summary>
 	static void Use(string type, Component target) {
 		if (Inventory.instance.GetItemOfType(type) == null) {
 			Inventory.instance.CollectItem(type, default, false, true);
 			Wait(2f); // the item lands in its slot
 		}
-		InventoryItem item = Inventory.instance.GetItemOfType(type);
-		item.OnPointerDown();
-		Input.mousePosition = Screen(target.transform.position) - new Vector3(0f, 60f, 0f);
-		Wait(0.1f);
-		item.OnPointerUp();
-		Wait(0.6f);
+		DragItem(Inventory.instance.GetItemOfType(type), Screen(target.transform.position));
 	}
 
 	static void Select(string type) {

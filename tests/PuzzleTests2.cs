@@ -560,21 +560,6 @@ public class PuzzleTests2 : GameTest {
 		Wait(2f);
 	}
 
-	/// <summary>Turns a dial by dragging the pointer around its centre (counterclockwise positive).</summary>
-	static void Turn(Component dial, float degrees) {
-		Host.MouseDown(dial.gameObject);
-		Vector3 c = Input.mousePosition;
-		int n = Mathf.CeilToInt(Mathf.Abs(degrees) / 30f);
-		for (int i = 0; i <= n; i++) {
-			float a = (90f + degrees * i / n) * Mathf.Deg2Rad;
-			Input.mousePosition = c + 100f * new Vector3(Mathf.Cos(a), Mathf.Sin(a), 0);
-			Host.Step();
-		}
-		Wait(2f);
-		Host.MouseUp(dial.gameObject);
-		Wait(0.5f);
-	}
-
 	/// <summary>Drags a slider knob to a local position on its track and lets go.</summary>
 	static void Slide(Component knob, Vector3 to) {
 		Host.MouseDown(knob.gameObject);

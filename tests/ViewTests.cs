@@ -83,32 +83,13 @@ public class ViewTests : GameTest {
 		Drag(s, Camera.main.WorldToScreenPoint(s.transform.parent.TransformPoint(Vector3.LerpUnclamped(s.startPosition, s.endPosition, progress)))
 			- Camera.main.WorldToScreenPoint(s.transform.position));
 
-	// Drags the pointer around the dial's centre: counterclockwise raises the angle.
-	static void Turn(Rotator r, float degrees) {
-		Host.MouseDown(r.gameObject);
-		Vector3 c = Input.mousePosition;
-		for (int i = 0; i <= 12; i++) {
-			float a = degrees * Mathf.Deg2Rad * i / 12;
-			Input.mousePosition = c + 100 * new Vector3(Mathf.Cos(a), Mathf.Sin(a), 0);
-			Host.Step();
-		}
-		Wait(1);
-		if (r) Host.MouseUp(r.gameObject);
-		Wait(0.5f);
-	}
-
 	// Drags the inventory item (the scene's EventTrigger calls its pointer methods) of that type (collected first if absent) onto the target and drops it.
 	static void Use(string type, Component target) {
 		if (Inventory.instance.GetItemOfType(type) == null) {
 			Inventory.instance.CollectItem(type);
 			Wait(1.5f);
 		}
-		InventoryItem item = Inventory.instance.GetItemOfType(type);
-		item.OnPointerDown();
-		Input.mousePosition = Camera.main.WorldToScreenPoint(target.transform.position) - new Vector3(0, 60, 0);
-		Host.Step();
-		item.OnPointerUp();
-		Wait(0.6f);
+		DragItem(Inventory.instance.GetItemOfType(type), Camera.main.WorldToScreenPoint(target.transform.position));
 	}
 
 	static void Open(View v) {

@@ -51,6 +51,37 @@ public abstract class GameTest : IDisposable {
 		Wait(0.1f);
 	}
 
+	/// <summary>
+	/// Drags an inventory item over frames (the scene's EventTrigger calls its pointer methods) so that
+	/// its copy lands on the screen point to, lets go and lets it settle.
+	/// </summary>
+	protected static void DragItem(InventoryItem item, Vector3 to) {
+		Vector3 from = item.image.transform.position;
+		Input.mousePosition = from;
+		item.OnPointerDown();
+		for (int i = 1; i <= 6; i++) {
+			Input.mousePosition = Vector3.Lerp(from, to - new Vector3(0, 60, 0), i / 6f);
+			Host.Step();
+		}
+		item.OnPointerUp();
+		Wait(1.5f);
+	}
+
+	/// <summary>Turns a dial by dragging the pointer round its screen centre (counterclockwise positive), then lets go.</summary>
+	protected static void Turn(Component dial, float degrees) {
+		Host.MouseDown(dial.gameObject);
+		Vector3 c = Input.mousePosition;
+		int n = Math.Max(1, Mathf.CeilToInt(Mathf.Abs(degrees) / 30f));
+		for (int i = 0; i <= n; i++) {
+			float a = degrees * i / n * Mathf.Deg2Rad;
+			Input.mousePosition = c + 100f * new Vector3(Mathf.Cos(a), Mathf.Sin(a), 0f);
+			Host.Step();
+		}
+		Wait(1.5f);
+		if (dial) Host.MouseUp(dial.gameObject);
+		Wait(0.5f);
+	}
+
 	/// <summary>A saved game (no intro), then the main scene and chapter scenes as the start builds them.</summary>
 	protected static Main Start(int lastCompleteLevel = 0, int startLevel = 0, Action<Level> build = null) {
 		Model.lastCompleteLevel = lastCompleteLevel;
