@@ -4,7 +4,8 @@
  * which sends the player there; on arrival PlayerMovement calls Interact. Interact runs the
  * reactions of the first condition collection whose conditions all hold, or else the default
  * reactions and the view named by reactionId. An Exit hotspot is one that leaves the level: Level
- * latches the click, and ExitInteractable ends the level on arrival.
+ * latches the click. On arrival ExitInteractable calls Level.InteractPreExit, where a level may end
+ * itself (Level2), and ends the level (PreExit) only when its reaction type is Default.
  */
 using UnityEngine;
 

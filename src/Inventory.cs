@@ -155,7 +155,8 @@ public class Inventory : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Starts or stops the hint pulse of the type's item; a missing type or item does nothing.
+	/// Starts or stops the hint pulse of the type's item, and its copy's slide toward the active hint's
+	/// target when the hint has a component with a location; a missing type or item does nothing.
 	/// </summary>
 	public void ActivateItem(string type, bool flag) {
 		InventoryItem item = GetItemOfType(type);
@@ -164,9 +165,16 @@ public class Inventory : MonoBehaviour {
 		}
 		if (flag) {
 			item.Activate();
-		} else if (item.active) {
-			item.Deactivate();
-			item.slot.SetState(item.selected ? Slot.SlotState.Selected : Slot.SlotState.Full);
+			Transform target = Level.instance.hint.component == null ? null : Level.instance.GetHintLocation(Level.instance.hint);
+			if (target != null) {
+				item.StartUseIndicator(Utils.WorldToCanvasPosition(target.position));
+			}
+		} else {
+			item.StopUseIndicator();
+			if (item.active) {
+				item.Deactivate();
+				item.slot.SetState(item.selected ? Slot.SlotState.Selected : Slot.SlotState.Full);
+			}
 		}
 	}
 

@@ -906,7 +906,7 @@ public class Level : MonoBehaviour, IComponentEventReceiver {
 	/// Returns null for Combined and InventoryReaction hints and for popup view targets. A child
 	/// named "HintLocation" is preferred, otherwise the object's own transform is used.
 	/// </summary>
-	Transform GetHintLocation (Hint hint) {
+	internal Transform GetHintLocation (Hint hint) {
 		Transform loc = null;
 		GameObject obj = null;
 

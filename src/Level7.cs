@@ -345,8 +345,7 @@ public class Level7 : Level {
         chestLidBar.SetActive(false);
         LeanTween.rotateLocal(chestLid.gameObject, new Vector3(0, 90, 0), 0.0001f);
         LeanTween.rotateAroundLocal(statue, Vector3.forward, 180, 0.0001f);
-        LeanTween.moveLocalY(statue, 1.648f, 0.0001f);
-        statue.GetComponent<Floatable>().Activate(0.5f);
+        LeanTween.moveLocalY(statue, 1.648f, 0.0001f).setOnComplete(() => statue.GetComponent<Floatable>().Activate(0.5f));
         foreach (var door in stoneHolderDoors) {
             door.transform.localEulerAngles = new Vector3(0, 0, -100);
         }

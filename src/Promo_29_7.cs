@@ -32,6 +32,7 @@ public class Promo : MonoBehaviour
         {
             ParseSettings((Resources.Load("Promo/config") as TextAsset).text);
             GetLocalImages();
+            imagesLoaded = true;
             Main.instance.PromoReady();
             // check resources folder for promotion image files
         }
@@ -160,6 +161,7 @@ public class Promo : MonoBehaviour
         loaded++;
         if (loaded == toLoad)
         {
+            imagesLoaded = true;
             Main.instance.PromoReady();
         }
     }

@@ -295,6 +295,7 @@ public class Sounds : MonoBehaviour
 		ambientEffects = inputs;
 		ambienceVolume = volume;
 
+		CancelInvoke("PlayNextAmbientEffect");
 		PlayNextAmbientEffect();
 
 	}

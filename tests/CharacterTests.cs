@@ -275,11 +275,12 @@ public class CharacterTests : GameTest {
 	public void FatmanTakesTheNachos() { // J74
 		Fatman man = null;
 		Play<Level>(11, l => {
-			man = Npc<Fatman>(l, "fatman", "NachosCup10");
+			man = Npc<Fatman>(l, "fatMan", "NachosCup10");
 			man.cupsTouch = Prize<Touchable>(l, "cups");
 			man.nachosUsed = Go("nachosUsed", man, false);
 		});
 		DropOn("NachosCup10", man);
+		Assert.Equal("Nachos! Let me eat these first.", LevelUI.instance.textBox.textfield.text);
 		Assert.Equal(1, man.state);
 		Assert.True(man.cupsTouch.isEnabled);
 		Assert.Equal(0.991338f, man.nachosUsed.transform.localPosition.y, 3);

@@ -476,6 +476,8 @@ public class FrontEndTests : GameTest {
 	public void PromoPopupOpensItsGame() { // J20
 		Start(1);
 		Assert.Equal(WindowManager.WindowType.PROMOPOPUP, Window);
+		Wait(OutNow.SCROLL_INTERVAL + 0.5f);
+		Assert.Same(Main.instance.promo.games[1].sprite, OutNow.instance.image2.texture);
 		Tap("promoImage");
 		Wait(1);
 		Assert.Contains("https://play.example/puzzle-trip", Application.openedUrls);

@@ -26,6 +26,15 @@ public class InventoryTests : GameTest {
 		return part;
 	}
 
+	/// <summary>The level's only component: a door that takes Key01.</summary>
+	static Touchable Door(Level l) {
+		Touchable door = Part<Touchable>(l, "door", 2);
+		door.touchableType = Touchable.TouchableType.UseTarget;
+		door.itemId = "Key01";
+		l.components = new BaseComponent[] { door };
+		return door;
+	}
+
 	[Fact]
 	public void CollectAnItem() { // J53
 		Play<Level>(11, l => {
@@ -135,12 +144,7 @@ public class InventoryTests : GameTest {
 	[Fact]
 	public void UseAnItemOnATarget() { // J58
 		Touchable door = null;
-		Play<Level>(11, l => {
-			door = Part<Touchable>(l, "door", 2);
-			door.touchableType = Touchable.TouchableType.UseTarget;
-			door.itemId = "Key01";
-			l.components = new BaseComponent[] { door };
-		});
+		Play<Level>(11, l => door = Door(l));
 		Collect("Key01", 2);
 		DragItem(Inventory.instance.GetItemOfType("Key01"), Screen(door));
 		Assert.Equal("Key01", door.itemUsed);
@@ -203,6 +207,28 @@ public class InventoryTests : GameTest {
 		DragItem(engine, new Vector3(900, 900, 0));
 		Assert.False(engine.active);
 		Assert.Equal(Vector3.one, engine.image.transform.localScale);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void HintSlidesTheItemCopyToItsTarget() { // J61
+		Touchable door = null;
+		Play<Level>(11, l => door = Door(l));
+		InventoryItem key = Collect("Key01");
+		Wait(2.5f);
+		Tap("helpButton");
+		Wait(1f);
+		Tap("showHintButton");
+		Vector3 target = Utils.WorldToCanvasPosition(door.transform.position);
+		float start = Vector3.Distance(key.dragImage.transform.position, target);
+		Wait(0.5f);
+		Assert.True(key.dragImage.gameObject.activeSelf);
+		Assert.True(Vector3.Distance(key.dragImage.transform.position, target) < start / 2);
+		Level.instance.DeactivateHint();
+		Vector3 stopped = key.dragImage.transform.position;
+		Wait(0.5f);
+		Assert.False(key.dragImage.gameObject.activeSelf || key.active);
+		Assert.Equal(stopped, key.dragImage.transform.position);
 		Assert.Empty(Host.errors);
 	}
 

@@ -428,13 +428,28 @@ public class LevelFlowTests : GameTest {
 	public void ChapterMusicAndAmbience() {
 		PlayFromMenu(10, l => {
 			l.ambienceMusic = "wind";
-			l.ambientSounds = new[] { "gull" };
+			l.ambientSounds = l.GetComponentInParent<Chapter>().ambientSounds = new[] { "gull" };
 		});
 		Sounds sounds = Sounds.instance;
 		Assert.Equal("MB_CH4", sounds.musicSource.clip.name);
 		Assert.Equal("wind", sounds.ambienceMusic.clip.name);
 		Assert.Equal(Level.instance.ambineceMusicVolume, sounds.ambienceMusic.volume);
 		Assert.Equal("gull", sounds.ambienceEfx.clip.name);
+		Tap("optionsButton");
+		Wait(1f);
+		Tap("selectLevelButton");
+		Wait(3f);
+		Host.Tap(Main.instance.levelSelect.backButton.gameObject);
+		var plays = new List<float>();
+		bool was = false;
+		for (float end = Time.time + 80f; Time.time < end; was = sounds.ambienceEfx.isPlaying) {
+			Wait(Host.frameTime);
+			if (sounds.ambienceEfx.isPlaying && !was)
+				plays.Add(Time.time);
+		}
+		Assert.True(plays.Count >= 8);
+		for (int i = 1; i < plays.Count; i++)
+			Assert.InRange(plays[i] - plays[i - 1], 4.9f, 9.1f);
 		Assert.Empty(Host.errors);
 	}
 }

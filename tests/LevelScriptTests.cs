@@ -421,6 +421,7 @@ public class LevelScriptTests : GameTest {
 		Wait(2f);
 		Tap("cup1");
 		Wait(3f);
+		Assert.Equal("That was good. You can have my record.", LevelUI.instance.textBox.textfield.text);
 		Assert.True(level.cupsTouch == null);
 		Assert.True(level.vynil.GetComponent<Touchable>().isEnabled);
 		level.OpenView(8);
@@ -750,6 +751,7 @@ public class LevelScriptTests : GameTest {
 		Assert.True(level.stoveHerbTarget.isEnabled);
 		Assert.Equal("TeapotWaterHerb08", level.stoveHerbTarget.itemId);
 		Assert.Equal(-100f, Mathf.DeltaAngle(0f, ((Level7)Chapter.instance.levels[0]).stoneHolderDoors[0].transform.localEulerAngles.z), 1);
+		Assert.InRange(((Level7)Chapter.instance.levels[0]).statue.transform.localPosition.y, 1.49f, 1.65f);
 		Tap("gongTarget");
 		Wait(5f);
 		Assert.Equal("CupTea08", level.monks[1].itemToGive);

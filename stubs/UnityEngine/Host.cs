@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's player loop. Host is stand-in only: the example or a test drives the frames
-// with it, taps objects and reads the screen (see notes/host-api.md).
+// with it, taps objects and reads the screen.
 using System;
 using System.Collections;
 using System.Collections.Generic;
