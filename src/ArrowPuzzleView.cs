@@ -62,6 +62,7 @@ public class ArrowPuzzleView : Puzzle
 
     void MoveComplete()
     {
+        EnableBars(true);
         if (isComplete)
             return;
 
@@ -117,7 +118,7 @@ public class ArrowPuzzleView : Puzzle
     {
         foreach (ArrowBar bar in arrowBars)
         {
-            bar.busy = flag;
+            bar.busy = !flag;
         }
     }
 

@@ -15,7 +15,7 @@ public class BackyardView : Puzzle
     private static float GREEN_LIGHT_THRESHHOLD = 1.0f;
     private static float BLINK_SPEED_THRESHHOLD = 0.04f;
     private static float BLINK_SPEED_MIN = 0.5f;
-    private static float BLINK_SPEED_MAX;
+    private static float BLINK_SPEED_MAX = 0.1f;
 
     // Public
     public GameObject mark;

@@ -37,6 +37,8 @@ public class BlockSlider : MonoBehaviour
 
     void OnMouseDown()
     {
+        if (!isEnabled)
+            return;
         dragging = true;
 
         screenPoint = Camera.main.WorldToScreenPoint(gameObject.transform.position);

@@ -51,6 +51,11 @@ public class ChestLockView : Puzzle
 
     public void Select(ChestTile tile)
     {
+        if (tile1 != null && LeanTween.isTweening(tile1.gameObject))
+        {
+            return;
+        }
+
         if (tile1 != null && tile1 == tile)
         {
             Deselect();

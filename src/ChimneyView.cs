@@ -33,7 +33,8 @@ public class ChimneyView : Puzzle {
 
 		if (chimneySlider1.progress > CHIMNEY1_THRESHHOLD) {
 			chimneySlider1.hintEnabled = false;
-		} else if (chimneySlider2.progress > CHIMNEY2_THRESHHOLD) {
+		}
+		if (chimneySlider2.progress > CHIMNEY2_THRESHHOLD) {
 			chimneySlider2.hintEnabled = false;
 		}
 	}
@@ -62,7 +63,7 @@ public class ChimneyView : Puzzle {
 	void DisableChimneySlider (Slider door, float rotationDirection = 1)
 	{
 		door.Enable (false, false);
-		hintEnabled = false;
+		door.hintEnabled = false;
 		Vector3 originalPosition = door.transform.position;
 		door.transform.parent = chimneyDoor.transform;
 		door.transform.position = originalPosition;

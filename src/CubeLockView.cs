@@ -1,4 +1,5 @@
 using System.Linq;
+using UnityEngine;
 
 public class CubeLockView : Puzzle {
 
@@ -36,6 +37,7 @@ public class CubeLockView : Puzzle {
 		symbols.snapPosition = correctSnapPosition;
 		for (int i = 0; i < cubes.Length; i++) {
 			cubes[i].state = combo[i];
+			cubes[i].transform.localRotation = Quaternion.Euler(90 * (combo[i] - 1), 0, 0);
 			cubes[i].Rotate();
 		}
 	}

@@ -24,11 +24,11 @@ public class DragArea : BaseComponent
 
     void OnMouseUp()
     {
+        isDragging = false;
         if (Level.instance.IsPointerOverUIObject())
         {
             return;
         }
-        isDragging = false;
         DispatchEvent(ComponentEventType.Stop);
         if (!moved) {
             React();

@@ -236,7 +236,7 @@ public class ElectricPuzzleView : Puzzle
             fuse.ActivateWires(false);
             if (fuse.toggled)
             {
-                ToggleFuse(fuse);
+                ToggleFuse(fuse, false);
             }
         }
         foreach(var index in skipIndexes)

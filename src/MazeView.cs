@@ -40,10 +40,31 @@ public class MazeView : Puzzle
     {
         base.OnUpdate(puzzlePart);
 
-        if (!isComplete)
+        if (!isComplete && Vector3.Distance(ball.transform.localPosition, exitPosition) < EXIT_THRESHHOLD)
         {
             OnComplete();
         }
+    }
+
+    // While open, a held control moves the ball; a wall closer than limitOffset along the step
+    // stops it, and OnUpdate completes the maze once the ball is at the exit.
+    void Update()
+    {
+        if (!doUpdate || !inited || isComplete) return;
+
+        Vector3 lastPosition = targetPosition;
+        GetMovement();
+        RayCast();
+        Vector3 step = ball.transform.parent.TransformDirection(targetPosition - lastPosition);
+        foreach (RaycastHit hit in new[] { hitUp, hitDown, hitLeft, hitRight })
+        {
+            if (hit.collider != null && hit.distance < limitOffset && Vector3.Dot(step, hit.point - ball.transform.position) > 0f)
+            {
+                targetPosition = lastPosition;
+            }
+        }
+        ball.transform.localPosition = targetPosition;
+        OnUpdate();
     }
 
     void GetMovement()

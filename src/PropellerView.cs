@@ -206,7 +206,7 @@ public class PropellerView : Puzzle
 
 	void EnginePut ()
 	{
-		if (Inventory.instance.GetSelectedItemType () == "none") {
+		if (Inventory.instance.GetSelectedItemType () == "none" && !isPropellerPlaced) {
 			EnableTargets (2);
 			targets [3].Enable (true, true);
 		}

@@ -61,7 +61,9 @@ public class RadioFrequency : MonoBehaviour
 
     public void SetLineColorToFixed()
     {
-        lr.colorGradient.mode = GradientMode.Fixed;
+        var gradient = lr.colorGradient;
+        gradient.mode = GradientMode.Fixed;
+        lr.colorGradient = gradient;
     }
 
     public void SetLineStartColor(Color color)

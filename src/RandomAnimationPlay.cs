@@ -16,7 +16,6 @@ public class RandomAnimationPlay : MonoBehaviour {
 	void Start () {
 		animator = gameObject.GetComponent<Animator>();
 		ChangeState();
-		Invoke("ChangeState",Random.Range(minDelay,maxDelay));
 	}
 
 	void ChangeState () {

@@ -223,8 +223,8 @@ public class Slider : BaseComponent {
     public void ResetPosition(bool stopDragging = true)
     {
         dragging = !stopDragging;
-        transform.localPosition = startPosition;
-        value = 0f;
+        transform.localPosition = targetPosition = startPosition;
+        progress = value = 0f;
     }
 
     void UpdateValue(bool dispatch = true) {

@@ -138,7 +138,7 @@ public class SliderButton : BaseComponent
         if (dragging)
         {
             Vector3 point = new Vector3(Input.mousePosition.x, Input.mousePosition.y, screenPoint.z);
-            Vector3 movement = (((point - currentScreenPos) + offset) * Time.deltaTime);
+            Vector3 movement = ((point - currentScreenPos) * Time.deltaTime);
 
             Vector3 closestPoints = GetClosestPoints();
 
@@ -221,7 +221,7 @@ public class SliderButton : BaseComponent
 
         if (progress < 0)
         {
-            currentProgress = -currentProgress;
+            currentProgress = -currentDist / distancePrev;
         }
     }
 
@@ -236,8 +236,8 @@ public class SliderButton : BaseComponent
     public void ResetPosition(bool stopDragging = true)
     {
         dragging = !stopDragging;
-        this.transform.localPosition = startPosition;
-        this.value = 0;
+        this.transform.localPosition = targetPosition = startPosition;
+        this.progress = this.value = 0;
     }
 
     private void UpdateValue(bool dispatch = true)

@@ -267,6 +267,7 @@ public static class LeanTween
 	public static void cancel(GameObject go) => tweens.RemoveAll(t => (object)go != null && ReferenceEquals(t.target, go) && Remove(t));
 	public static void cancel(RectTransform rt) { if (rt != null) cancel(rt.gameObject); }
 	public static void cancel(int id) => tweens.RemoveAll(t => t.id == id && Remove(t));
+	public static bool isTweening(GameObject go) => tweens.Exists(t => !t.removed && ReferenceEquals(t.target, go));
 
 	static bool Remove(LTDescr t)
 	{

@@ -178,6 +178,10 @@ public class ComponentTests : GameTest {
 		Wait(1f);
 		Assert.Equal(2f, s.transform.localPosition.x, 3);
 		Assert.EndsWith("Start,Update,Stop,Update", ear.Log);
+		s.ResetPosition();
+		Wait(0.5f);
+		Assert.Equal(0f, s.transform.localPosition.x, 3);
+		Assert.Equal(0f, s.progress);
 		Assert.Empty(Host.errors);
 	}
 
@@ -197,6 +201,12 @@ public class ComponentTests : GameTest {
 		Assert.InRange(b.progress, -1f, -0.2f);
 		Host.MouseUp(b.gameObject);
 		Assert.EndsWith("Start,Update,Stop", ear.Log);
+		b.GetComponent<BoxCollider>().center = new Vector3(0.3f, 0f, 0f); // grabbed off-centre and held still
+		Vector3 at = b.transform.localPosition;
+		Host.MouseDown(b.gameObject);
+		Wait(1f);
+		Host.MouseUp(b.gameObject);
+		Assert.True(Vector3.Distance(at, b.transform.localPosition) < 1e-4f);
 		Assert.Empty(Host.errors);
 	}
 

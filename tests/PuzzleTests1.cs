@@ -647,6 +647,7 @@ public class PuzzleTests1 : GameTest {
 		Assert.Equal(7 * 18.66f, v.arrow.value, 2);
 		if (skip) {
 			Skip();
+			Assert.False(v.fuses[18].wires[1].toggled); // the cleared wire to fuse 19 stays off
 		} else {
 			Press(v.fuses[18], 0.1f); // the start unwinds the whole chain
 			Assert.All(v.fuses, f => Assert.False(f.toggled));

@@ -59,16 +59,22 @@ public class PuzzleTests2 : GameTest {
 	}
 
 	[Fact]
-	public void MazeCompletesOnAControlPress() { // J117
+	public void MazeCompletesWhenTheBallReachesTheExit() { // J117
 		List<Puzzle> done = Completed();
 		MazeView[] v = Two<MazeView>(11, 5, m => {
 			m.ball = Go("ball", m);
+			m.ball.transform.localPosition = new Vector3(0f, -0.7f, -0.3f);
 			m.controls = Parts<MazeControl>("control", m, 4);
 			foreach (MazeControl c in m.controls) c.main = m;
 		});
 		Open(5);
-		Press(v[0].controls[2]);
+		Press(v[0].controls[2], 1, 0f); // a press alone moves the ball a frame's step, away from the exit
+		Assert.Empty(done);
+		Host.MouseDown(v[0].controls[3].gameObject);
+		Wait(1f);
+		Host.MouseUp(v[0].controls[3].gameObject);
 		Assert.Equal(new Puzzle[] { v[0] }, done);
+		Assert.InRange(v[0].ball.transform.localPosition.z, -0.47f - 0.03f, -0.47f + 0.03f);
 		SkipSecond(v, done);
 	}
 
