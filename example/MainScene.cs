@@ -142,6 +142,7 @@ public static class MainScene
 		// Sounds is kept across loads (DontDestroyOnLoad), so it is a root of its own.
 		main.sounds = Make<Sounds>("Sounds");
 		main.sounds.musicSource = Make<AudioSource>("musicSource", main.sounds.transform);
+		main.sounds.musicSource.loop = true;
 		main.sounds.ambienceMusic = Make<AudioSource>("ambienceMusic", main.sounds.transform);
 		main.sounds.ambienceMusic.loop = true;
 		main.sounds.ambienceEfx = Make<AudioSource>("ambienceEfx", main.sounds.transform);

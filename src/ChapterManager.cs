@@ -153,6 +153,7 @@ public class ChapterManager : MonoBehaviour
 			}
 			else
 			{
+				flashType = FlashType.LoadChapter;
 				SwitchActiveChapters();
 				flash.FlashOut();
 			}
@@ -225,12 +226,12 @@ public class ChapterManager : MonoBehaviour
 		try
 		{
 			SceneManager.SetActiveScene(scenes[currentChapter - 1]);
-			EventManager.FireSystemEvent(EventManager.SystemEventType.ChapterSwitched, chapters[currentChapter - 1]);
 		}
 		catch (Exception)
 		{
 
 		}
+		EventManager.FireSystemEvent(EventManager.SystemEventType.ChapterSwitched, chapters[currentChapter - 1]);
 	}
 
 	void FlashInComplete(Flash.FlashType type)
@@ -241,6 +242,7 @@ public class ChapterManager : MonoBehaviour
 		}
 		if (type == Flash.FlashType.Reload)
 		{
+			flashType = FlashType.Reload;
 			SceneManager.UnloadSceneAsync(scenes[currentChapter - 1]);
 			LoadChapter(currentChapter);
 		}

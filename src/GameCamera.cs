@@ -242,6 +242,9 @@ public class GameCamera : MonoBehaviour {
 
 		playerSpeed = 0f; 
 
+		if (mode == CameraMode.Zooming)
+			CancelZoom ();
+
 		if (!instant) {
 			mode = CameraMode.Zooming;
 			targetMode = CameraMode.Follow;
@@ -251,7 +254,7 @@ public class GameCamera : MonoBehaviour {
 			toFov = mainCameraFov;
 			float zoomTime = GetZoomTime (from, to, Config.viewZoomTime);
 			followTargetFrom = lookAtTarget.transform.position;
-			LeanTween.value (0f, 1f, zoomTime).setEase (LeanTweenType.easeInCubic).setOnUpdate (UpdateZoomValue).setOnComplete (ZoomComplete);
+			zoomValueTweenId = LeanTween.value (0f, 1f, zoomTime).setEase (LeanTweenType.easeInCubic).setOnUpdate (UpdateZoomValue).setOnComplete (ZoomComplete).uniqueId;
 		} else {
 			mode = CameraMode.Follow;
 			mainCamera.fieldOfView = mainCameraFov;

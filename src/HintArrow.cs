@@ -23,7 +23,7 @@ public class HintArrow : MonoBehaviour {
 
 	internal void Hide() {
 		target = null;
-		active = false;
+		Activate(false);
 	}
 
 	internal void Show(Transform transform, bool isUI = false) {

@@ -505,7 +505,7 @@ public class Level : MonoBehaviour, IComponentEventReceiver {
 			lastId = currentView.id;
 			currentView.Close();
 			CloseCurrentPopup();
-			EventManager.FireLevelEvent(EventManager.LevelEventType.CloseView, this, id);
+			EventManager.FireLevelEvent(EventManager.LevelEventType.CloseView, this, lastId);
 		}
 
 		currentView = views[id];
@@ -606,7 +606,7 @@ public class Level : MonoBehaviour, IComponentEventReceiver {
 
 			currentView.Close();
 			CloseCurrentPopup();
-			EventManager.FireLevelEvent(EventManager.LevelEventType.CloseView, this, id);
+			EventManager.FireLevelEvent(EventManager.LevelEventType.CloseView, this, currentView.id);
 			currentView = null;
 		}
 
@@ -703,7 +703,7 @@ public class Level : MonoBehaviour, IComponentEventReceiver {
 		if(type == EventManager.InventoryEventType.Select){
 			
 			for (int i = 0; i < views.Length; i++) {
-				if ((views[i].isPopup && views[i].inventoryItemId == item.type) && views [i] != currentView) {
+				if (views[i] != null && (views[i].isPopup && views[i].inventoryItemId == item.type) && views [i] != currentView) {
 					views[i].parent = (currentView != null && !popupViews.Contains(currentView)) ? currentView : null;
 					OpenView(views[i].id);
 					isPopupViewOpened = true;
@@ -754,7 +754,9 @@ public class Level : MonoBehaviour, IComponentEventReceiver {
 		EnableFloor(false);
 
 		foreach (View view in views) {
-			view.Close();
+			if (view != null) {
+				view.Close();
+			}
 		}
 
 		for (int i = 0; i < interactables.Length; i++) {

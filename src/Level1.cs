@@ -82,7 +82,7 @@ public class Level1 : Level
 		{
 			return false;
 		}
-		return base.CanShowHint ();
+		return base.CanShowHelpButton ();
 	}
 
 	public override bool CanShowHint ()

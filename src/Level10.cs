@@ -257,6 +257,10 @@ public class Level10 : Level
                 mixerScratchersPlaced++;
                 CheckMixerScratchersPlaced();
             }
+            else
+            {
+                mixerScratchersPlaced--;
+            }
         }
         else
         {
@@ -264,6 +268,10 @@ public class Level10 : Level
             {
                 mixerScratchersPlaced++;
                 CheckMixerScratchersPlaced();
+            }
+            else
+            {
+                mixerScratchersPlaced--;
             }
         }
     }

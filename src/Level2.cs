@@ -308,7 +308,7 @@ public class Level2 : Level
 		agent.SetDestination (endLadderBottom.position);
 		agent.isStopped = false;
 		LeanTween.rotate (player, new Vector3 (0f, -77f, 0f), 0.3f).setDelay (0.2f).setEaseOutCubic ();
-		LeanTween.moveLocal (playerMesh, playerMesh.transform.position - new Vector3 (0f, 0.7f, 0f), 0.3f).setDelay (0.3f);
+		LeanTween.moveLocal (playerMesh, playerMesh.transform.localPosition - new Vector3 (0f, 0.7f, 0f), 0.3f).setDelay (0.3f);
 	}
 
 	public override void SetCompleteState ()

@@ -88,6 +88,7 @@ public class Level7 : Level {
 
 	public override void Init() {
 		base.Init();
+		cylindersPickedUp = cubesPickedUp = cubesPlaced = 0;
         EnableInteractable(HEXAGON_STONE, false);
         EnableInteractable(STONEHOLDER1, false);
 		EnableInteractable(STONEHOLDER2, false);

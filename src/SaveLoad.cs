@@ -20,7 +20,7 @@ public class SaveLoad {
 	public static bool Save() {
 		try {
 			BinaryFormatter bf = new BinaryFormatter();
-			FileStream file = File.Create (Application.persistentDataPath + fileName);
+			using FileStream file = File.Create (Application.persistentDataPath + fileName);
 			data = new GameData ();
 			data.haveLevelPack1 = Model.haveLevelPack1;
 			data.haveLevelPack2 = Model.haveLevelPack2;
@@ -38,6 +38,7 @@ public class SaveLoad {
 		}
 		catch(Exception e) {
 			Debug.Log (e.Message);
+			return false;
 		}
 		return true;
 

@@ -157,6 +157,7 @@ public class Sounds : MonoBehaviour
 			yield return null;
 		}
 		musicSource.clip = clip;
+		musicSource.Play();
 		while(musicSource.volume < vol){
 			musicSource.volume += Time.deltaTime / fadeTime;
 			yield return null;
@@ -165,7 +166,6 @@ public class Sounds : MonoBehaviour
 		if(musicSource.volume > vol){
 			musicSource.volume = vol;
 		}
-		musicSource.Play();
 	}
 
 	/// <summary>

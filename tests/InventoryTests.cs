@@ -106,7 +106,7 @@ public class InventoryTests : GameTest {
 		Wait(1.5f);
 		Assert.Equal("none", Inventory.instance.GetSelectedItemType());
 		Assert.Equal(Slot.SlotState.Full, diary.slot.state);
-		Assert.Contains((EventManager.LevelEventType.CloseView, (object)11), views);
+		Assert.Contains((EventManager.LevelEventType.CloseView, (object)0), views);
 		Assert.Empty(Host.errors);
 	}
 

@@ -76,6 +76,10 @@ public class LevelFlowTests : GameTest {
 		Tap("playButton");
 		Wait(2f);
 		Host.Tap(main.levelSelect.previousLevelButton.gameObject);
+		for (int i = 0; i < 600 && Sounds.instance.musicSource.clip.name != "MB_CH1"; i++)
+			Host.Step();
+		Host.Step();
+		Assert.True(Sounds.instance.musicSource.isPlaying); // the new track fades in audibly
 		Wait(4f);
 		Assert.Equal(1, Chapter.instance.id);
 		Assert.Equal(2, SceneManager.sceneCount);
@@ -147,6 +151,7 @@ public class LevelFlowTests : GameTest {
 		Assert.True(start >= 0);
 		Assert.True(log.IndexOf("FlashIn Reload") > start);
 		Assert.True(log.FindLastIndex(e => e.StartsWith("FlashOut")) > log.IndexOf("FlashIn Reload"));
+		Assert.DoesNotContain("StartFlash LoadChapter", log); // the reloaded chapter shows under the same flash
 	}
 
 	// J38
@@ -246,7 +251,7 @@ public class LevelFlowTests : GameTest {
 	// J43
 	[Fact]
 	public void LeaveView() {
-		Level level = Play<Level>(11, l => Scene(l));
+		Level level = Play<Level>(11, l => l.views = new[] { Scene(l), null }); // an empty slot, as Init allows
 		Tap("peek");
 		Wait(2f);
 		Tap("backButton");

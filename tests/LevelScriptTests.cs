@@ -259,7 +259,9 @@ public class LevelScriptTests : GameTest {
 			tableLock.lockNumbers = Enumerable.Range(1, 4).Select(i => Make<LockNumber>("lockRotator00" + i, tableLock)).ToArray();
 			V<View>(l, 7).isCutScene = true;
 			l.views[7].duration = 2f;
-			I(l, 7, "exit", true).reactionType = Interactable.ReactionType.Exit;
+			Interactable exit = I(l, 7, "exit", true);
+			exit.reactionType = Interactable.ReactionType.Exit;
+			exit.transform.localPosition = new Vector3(2f, 0f, 1f);
 			Touchable helmet = T(l, "helmetPickup", l, Touchable.TouchableType.Pickable);
 			helmet.componentId = "helmet";
 			helmet.itemId = "Helmet02";
@@ -269,7 +271,7 @@ public class LevelScriptTests : GameTest {
 			l.stairs = new[] { G(l, "stair") };
 			l.stones = new ParticleSystem[0];
 			l.playerModel = G(l, "playerModel");
-			l.playerMesh = G(l, "playerMesh");
+			l.playerMesh = G(l.player.transform, "playerMesh");
 			l.gemUsed = G(l, "gemUsed");
 			l.endLadderBottom = G(l, "ladderBottom").transform;
 			l.helmetReactor = l.boy = l.tableLock = l.tablePhoto = l.gem = l.glimpseTable = Make<Touchable>("reactor", l);
@@ -299,6 +301,7 @@ public class LevelScriptTests : GameTest {
 		Assert.True(level.helmet.activeSelf);
 		Tap("exit");
 		Wait(5f);
+		Assert.True(Vector3.Distance(new Vector3(0f, -0.7f, 0f), level.playerMesh.transform.localPosition) < 0.01f); // lowered a little under the player
 		Assert.True(Tracked("LevelComplete_2"));
 		Assert.Empty(Host.errors);
 	}
@@ -601,63 +604,78 @@ public class LevelScriptTests : GameTest {
 		Assert.Empty(Host.errors);
 	}
 
+	static void Build7(Level7 l) {
+		l.interactables = new Interactable[14];
+		I(l, 13, "exit", true);
+		I(l, 0, "hexagonSpot");
+		I(l, 1, "hexagonStoneSpot").Enable(false);
+		HexagonView hexagon = V<HexagonView>(l, 0);
+		hexagon.circles = new[] { Make<HexagonCircle>("circle", hexagon) };
+		hexagon.circles[0].center = hexagon.center = G(hexagon, "center");
+		hexagon.circles[0].activeCircle = G(hexagon, "activeCircle");
+		l.hexagon = G(l, "hexagon");
+		l.hexPuzzleParticles = Make<ParticleSystem>("hexParticles", l);
+		I(l, 7, "stoneHolderSpot");
+		ControllerViewV2 controller = V<ControllerViewV2>(l, 6);
+		controller.items = new[] { "CylGreen07", "CylRed07", "CylYellow07", "CylBlue07" };
+		controller.crystalTargets = new CrystalTarget[4];
+		GameObject[] crystals = new GameObject[4];
+		for (int i = 0; i < 4; i++) {
+			CrystalTarget slot = controller.crystalTargets[i] = Make<CrystalTarget>("slot" + i, controller);
+			slot.touchableType = Touchable.TouchableType.UseTarget;
+			slot.correctCrystal = i;
+			slot.destroyAfterAction = slot.disableAfterAction = false;
+			slot.listeners = new[] { controller.gameObject };
+			slot.transform.localPosition = new Vector3(1.2f * i - 1.8f, 0f, -1f);
+			crystals[i] = G(controller, "crystal" + i, false);
+			T(l, new[] { "cylGreen", "cylRed", "cylYellow", "cylBlue" }[i], l, Touchable.TouchableType.Pickable).itemId = controller.items[i];
+		}
+		Set(controller, "slotTouchIds", new[] { "slot0", "slot1", "slot2", "slot3" });
+		Set(controller, "crystalObjs", crystals);
+		Set(controller, "crystalPlacedTransforms", crystals.Select(c => c.transform).ToArray());
+		l.stones = new[] { G(l, "stone") };
+		l.stoneParticles = new[] { Make<ParticleSystem>("stoneParticles", l) };
+		l.statueCloseUpTarget = Make<Touchable>("statueCloseUpTarget", l);
+		l.statueCloseUpTarget.isEnabled = false;
+		l.statueCloseUpView = Make<StatueCloseUpView>("statueCloseUpView", l);
+		CubeLockView cubeLock = l.cubeLockView = V<CubeLockView>(l, 11);
+		cubeLock.symbols = Make<Rotator>("wheel", cubeLock);
+		cubeLock.symbols.snapAngles = new float[6];
+		cubeLock.combo = new int[4];
+		V<View>(l, 15).isCutScene = V<View>(l, 16).isCutScene = true;
+		l.views[15].duration = l.views[16].duration = 2f;
+		V<View>(l, 17).isCutScene = l.views[17].isFinal = true;
+		l.items = new[] { "Cube0107", "Cube0207", "Cube0307", "Cube0407" };
+		l.cubes = l.items.Select(id => G(l, id + "Key", false)).ToArray();
+		cubeLock.cubes = l.cubes.Select(c => c.AddComponent<CubeKey>()).ToArray();
+		l.cubePlaceTargets = new[] { 2, 4, 3, 1 }.Select(i => T(l, "cubeTarget" + i, l)).ToArray();
+		for (int i = 0; i < 4; i++)
+			l.cubePlaceTargets[i].itemId = l.items[i];
+		l.cubeLockHex = Make<Rotator>("cubeLockHex", l);
+		l.doorBlocker1 = G(l, "doorBlocker1");
+		l.doorBlocker2 = G(l, "doorBlocker2");
+		l.doorBlock = G(l, "doorBlock");
+		l.leftDoor = G(l, "leftDoor");
+		l.rightDoor = G(l, "rightDoor");
+		l.endTargetTransform = G(l, "endTarget").transform;
+	}
+
+	[Fact]
+	public void Level7CountsItsPickupsAfreshOnAReplay() { // J141
+		Play<Level7>(7, l => { Build7(l); l.views[6].hintEnabled = false; });
+		foreach (string crystal in new[] { "cylGreen", "cylRed", "cylYellow", "cylBlue" })
+			Tap(crystal);
+		Assert.True(Level.instance.views[6].hintEnabled);
+		Main.instance.StartLevel(7); // played again, as the level select's play button does
+		Wait(3f);
+		Tap("cylGreen");
+		Assert.False(Level.instance.views[6].hintEnabled);
+		Assert.Empty(Host.errors);
+	}
+
 	[Fact]
 	public void Level7HexagonCubesCubeLockAndEndWalk() { // J141
-		Level7 level = Play<Level7>(7, l => {
-			l.interactables = new Interactable[14];
-			I(l, 13, "exit", true);
-			I(l, 0, "hexagonSpot");
-			I(l, 1, "hexagonStoneSpot").Enable(false);
-			HexagonView hexagon = V<HexagonView>(l, 0);
-			hexagon.circles = new[] { Make<HexagonCircle>("circle", hexagon) };
-			hexagon.circles[0].center = hexagon.center = G(hexagon, "center");
-			hexagon.circles[0].activeCircle = G(hexagon, "activeCircle");
-			l.hexagon = G(l, "hexagon");
-			l.hexPuzzleParticles = Make<ParticleSystem>("hexParticles", l);
-			I(l, 7, "stoneHolderSpot");
-			ControllerViewV2 controller = V<ControllerViewV2>(l, 6);
-			controller.items = new[] { "CylGreen07", "CylRed07", "CylYellow07", "CylBlue07" };
-			controller.crystalTargets = new CrystalTarget[4];
-			GameObject[] crystals = new GameObject[4];
-			for (int i = 0; i < 4; i++) {
-				CrystalTarget slot = controller.crystalTargets[i] = Make<CrystalTarget>("slot" + i, controller);
-				slot.touchableType = Touchable.TouchableType.UseTarget;
-				slot.correctCrystal = i;
-				slot.destroyAfterAction = slot.disableAfterAction = false;
-				slot.listeners = new[] { controller.gameObject };
-				slot.transform.localPosition = new Vector3(1.2f * i - 1.8f, 0f, -1f);
-				crystals[i] = G(controller, "crystal" + i, false);
-				T(l, new[] { "cylGreen", "cylRed", "cylYellow", "cylBlue" }[i], l, Touchable.TouchableType.Pickable).itemId = controller.items[i];
-			}
-			Set(controller, "slotTouchIds", new[] { "slot0", "slot1", "slot2", "slot3" });
-			Set(controller, "crystalObjs", crystals);
-			Set(controller, "crystalPlacedTransforms", crystals.Select(c => c.transform).ToArray());
-			l.stones = new[] { G(l, "stone") };
-			l.stoneParticles = new[] { Make<ParticleSystem>("stoneParticles", l) };
-			l.statueCloseUpTarget = Make<Touchable>("statueCloseUpTarget", l);
-			l.statueCloseUpTarget.isEnabled = false;
-			l.statueCloseUpView = Make<StatueCloseUpView>("statueCloseUpView", l);
-			CubeLockView cubeLock = l.cubeLockView = V<CubeLockView>(l, 11);
-			cubeLock.symbols = Make<Rotator>("wheel", cubeLock);
-			cubeLock.symbols.snapAngles = new float[6];
-			cubeLock.combo = new int[4];
-			V<View>(l, 15).isCutScene = V<View>(l, 16).isCutScene = true;
-			l.views[15].duration = l.views[16].duration = 2f;
-			V<View>(l, 17).isCutScene = l.views[17].isFinal = true;
-			l.items = new[] { "Cube0107", "Cube0207", "Cube0307", "Cube0407" };
-			l.cubes = l.items.Select(id => G(l, id + "Key", false)).ToArray();
-			cubeLock.cubes = l.cubes.Select(c => c.AddComponent<CubeKey>()).ToArray();
-			l.cubePlaceTargets = new[] { 2, 4, 3, 1 }.Select(i => T(l, "cubeTarget" + i, l)).ToArray();
-			for (int i = 0; i < 4; i++)
-				l.cubePlaceTargets[i].itemId = l.items[i];
-			l.cubeLockHex = Make<Rotator>("cubeLockHex", l);
-			l.doorBlocker1 = G(l, "doorBlocker1");
-			l.doorBlocker2 = G(l, "doorBlocker2");
-			l.doorBlock = G(l, "doorBlock");
-			l.leftDoor = G(l, "leftDoor");
-			l.rightDoor = G(l, "rightDoor");
-			l.endTargetTransform = G(l, "endTarget").transform;
-		});
+		Level7 level = Play<Level7>(7, Build7);
 		level.OpenView(0);
 		Wait(2f);
 		Assert.True(level.SkipPuzzle());

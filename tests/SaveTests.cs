@@ -59,6 +59,9 @@ public class SaveTests : GameTest {
 		Assert.True(Sounds.instance.musicSource.mute);
 		Assert.Equal(7, Hints.hintsPoints);
 		Assert.Empty(Host.errors);
+		File.Delete(SavePath);
+		Directory.CreateDirectory(SavePath);
+		Assert.False(SaveLoad.Save()); // a save that could not be written says so
 	}
 
 	// J25: a first run (no file), another program's file or a broken one leave the defaults.

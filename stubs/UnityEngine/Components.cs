@@ -126,8 +126,10 @@ namespace UnityEngine
 	{
 		bool playing, paused;
 		float delay;
+		AudioClip current;
 
-		public AudioClip clip { get; set; }
+		// As in Unity, a new clip stops what was playing.
+		public AudioClip clip { get => current; set { if (value != current) Stop(); current = value; } }
 		public float volume { get; set; } = 1f;
 		public float pitch { get; set; } = 1f;
 		public bool mute { get; set; }
