@@ -43,6 +43,9 @@ public class BoxEffect : MonoBehaviour {
 
 	public void Show(float delay = 0, float speedMultiplier = 1) {
 		hiding = false;
+		LeanTween.cancel(mask);
+		LeanTween.cancel(topLine);
+		LeanTween.cancel(bottomLine);
 		bottomLine.transform.localPosition = new Vector3(bottomLine.transform.localPosition.x, 0, 0);
 		topLine.transform.localPosition = new Vector3(topLine.transform.localPosition.x, 0, 0);
 		bottomLine.transform.localScale = new Vector3(0,1, 1);

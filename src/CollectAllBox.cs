@@ -42,6 +42,10 @@ public class CollectAllBox : MonoBehaviour {
 
 	public void Show(bool instant = false, float delay = 0)
 	{
+		if (mask == null)
+		{
+			return;
+		}
 		Hide(true);
 		shown = true;
 		Vector2 size = new Vector2(500, 115);

@@ -22,6 +22,8 @@ public class CustomButton : MonoBehaviour {
 	public static Color disabledColor = new Color(0.4f, 0.4f, 0.4f, 0.6f);
 
 	void Start () {
+		button = gameObject.GetComponent<Button>();
+		image = gameObject.GetComponent<Image>();
 
 		if (active == false || textId == string.Empty) {
 			return;
@@ -41,9 +43,6 @@ public class CustomButton : MonoBehaviour {
 			s = s.ToLower();
 		}
 		textBox.text = s;
-
-		button = gameObject.GetComponent<Button>();
-		image = gameObject.GetComponent<Image>();
 
 		Enable(isEnabled);
 	}

@@ -46,7 +46,12 @@ public class GlimpsesWindow : BaseWindow {
 
 		header.text = Language.GetText("memoriesHeader").ToUpper();
 
+		EventManager.OnMemoryEvent -= HandleMemoryEvent;
 		EventManager.OnMemoryEvent += HandleMemoryEvent;
+	}
+
+	void OnDestroy() {
+		EventManager.OnMemoryEvent -= HandleMemoryEvent;
 	}
 
 	void HandleMemoryEvent(EventManager.MemoryEventType type, int id) {

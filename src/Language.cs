@@ -58,9 +58,8 @@ public class Language {
 
             string t = text[1].Replace("<br>", "\n");
             if (text.Length > 2) {
-                t += "=";
                 for (int n = 2; n < text.Length; n++) {
-                    t += text[n].Replace("<br>", "\n");
+                    t += "=" + text[n].Replace("<br>", "\n");
                 }
             }
 

@@ -2,7 +2,7 @@
  * Row of glimpse icons revealed by widening a mask: width 0 hides the row and 300 shows it, both
  * at height 115. SetValue clamps the count to between 0 and the number of images and fades
  * uncollected icons to 35% alpha. CollectGlimpse pulses the next icon and raises the count by one.
- * Without a mask, Hide does nothing.
+ * Without a mask, Hide and Show do nothing.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -46,6 +46,7 @@ public class LevelGlimpses : MonoBehaviour {
     }
 
     public void Show(bool instant = false, float delay = 0f) {
+        if (mask == null) return;
         // Collapses instantly first so that the reveal always starts from zero width.
         Hide(true, 0f);
         shown = true;

@@ -317,6 +317,7 @@ public class LevelSelect : MonoBehaviour
     }
 
     public void Show(float delay = 0f, bool autoNext = false) {
+        CancelInvoke("Hidden");
         if (playLevel != -1) {
             currentLevel = playLevel;
         }
@@ -378,7 +379,7 @@ public class LevelSelect : MonoBehaviour
 
         LeanTween.scaleX(line, 0f, .4f).setEaseInCubic().setDelay(delay + .2f);
 
-        Invoke("Hidden", 0.1f);
+        Invoke("Hidden", delay + .6f);
     }
 
     void Hidden() {

@@ -15,8 +15,9 @@ public class MoreGamesWindow : BaseWindow {
 	public override void Init () {
         base.Init();
 
-        // Both localized strings are joined without a separator and upper-cased.
-        moreGamesHeader.text = Language.GetText("moreGamesHeader").ToUpper() + Language.GetText("advertisement").ToUpper();
+        // Both localized headers are upper-cased.
+        moreGamesHeader.text = Language.GetText("moreGamesHeader").ToUpper();
+        advertismentHeader.text = Language.GetText("advertisement").ToUpper();
 	}
 
     public static void OpenPromo(PromoGame data) {

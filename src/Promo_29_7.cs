@@ -56,6 +56,9 @@ public class Promo : MonoBehaviour
 
             games[i].sprite = tex;
         }
+
+        var fullscreenTex = Resources.Load<Texture2D>("Promo/" + fullscreenGame.spriteUrl);
+        fullscreenGame.sprite = fullscreenTex != null ? fullscreenTex : defaultImage;
     }
 
     void ParseSettings(string text)
@@ -167,7 +170,7 @@ public class Promo : MonoBehaviour
     }
 }
 
-public class PromoGame : MonoBehaviour
+public class PromoGame
 {
     public int id;
     public string name;

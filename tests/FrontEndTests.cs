@@ -160,6 +160,7 @@ public class FrontEndTests : GameTest {
 	public void LevelSelectPlaysAnOpenLevelOrGoesBack() { // J06
 		Model.haveLevelPack2 = true;
 		AtStartScreen(10);
+		Main.instance.levelSelect.memoryCount.levelGlimpses.mask = null; // a row without its mask, as Init allows
 		Tap("playButton");
 		Wait(2);
 		Tap("closeButton");
@@ -466,6 +467,8 @@ public class FrontEndTests : GameTest {
 		Tap("outNowButton");
 		Wait(1);
 		Assert.Equal(WindowManager.WindowType.MORE, Window);
+		Assert.Equal("MORE GAMES", WindowManager.instance.moreGames.moreGamesHeader.text);
+		Assert.Equal("ADVERTISEMENT", Txt("advertismentHeader"));
 		PromoItem[] items = WindowManager.instance.moreGames.grid.GetComponentsInChildren<PromoItem>();
 		Assert.Equal(new[] { "Puzzle Trip", "Quiet Rooms" }, items.Select(i => i.header.text));
 		Host.Tap(items[1].playNow.gameObject);
