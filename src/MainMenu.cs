@@ -123,9 +123,9 @@ public class MainMenu : MonoBehaviour {
         shopButtonEffect.Show(delay + 0.9f);
         creditsButtonEffect.Show(delay + 1.1f);
 
-        // The out-now box starts 600 below its resting position on ratio type 0 or AndroidTablet
+        // The out-now box starts 600 below its resting position on Ipad or AndroidTablet
         // and 500 below otherwise, then slides up over 0.6 s.
-        float startY = (int)ScaleManager.screenRatio == 0 || ScaleManager.screenRatio == ScaleManager.RatioType.AndroidTablet ? 600 : 500;
+        float startY = ScaleManager.screenRatio == ScaleManager.RatioType.Ipad || ScaleManager.screenRatio == ScaleManager.RatioType.AndroidTablet ? 600 : 500;
         outNowBox.transform.localPosition = new Vector3(outNowBox.transform.localPosition.x, outNowStart.y - startY);
         LeanTween.moveLocal(outNowBox, outNowStart, 0.6f).setEaseOutCirc().setDelay(delay + 0.5f);
 
