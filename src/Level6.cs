@@ -444,10 +444,10 @@ public class Level6 : Level
 			// The cylinder and both gears turn at half the handle angle, e.g. a handle angle of
 			// 360 gives 180 degrees about Y; the cylinder turns only while it is active.
 			if(cylinder.activeSelf)
-				cylinder.transform.localRotation = Quaternion.Euler(90,(float)handle.currentAngle/2,0);
+				cylinder.transform.localRotation = Quaternion.Euler(90,handle.currentAngle/2,0);
 
-			gearLeft.transform.localRotation = Quaternion.Euler(90,(float)handle.currentAngle/2,0);
-			gearRight.transform.localRotation = Quaternion.Euler(90,(float)handle.currentAngle/2,0);
+			gearLeft.transform.localRotation = Quaternion.Euler(90,handle.currentAngle/2,0);
+			gearRight.transform.localRotation = Quaternion.Euler(90,handle.currentAngle/2,0);
 
 			//check if reached target angle
 			if(handle.currentAngle == handle.maxAngle && cylinder.activeSelf)
