@@ -55,7 +55,7 @@ public class Level10 : Level
     internal override void OpenViewComplete()
     {
         base.OpenViewComplete();
-        if (currentView != null && currentView.id == 7 && !isInDisco)
+        if (currentView != null && currentView.id == DJ_VIEW && !isInDisco)
         {
             isInDisco = true;
             UpdateMusics();

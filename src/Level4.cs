@@ -356,7 +356,7 @@ public class Level4 : Level
 		button.Activate (0.3f, false, 0.3f, 6);
 		Invoke ("OnElevatorReady", 0.3f);
 		metalSlider.Enable (false, false);
-		OpenView (7);
+		OpenView (ELEVATOR);
 		leverTouch.hintEnabled = true;
 	}
 
