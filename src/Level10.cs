@@ -456,9 +456,7 @@ public class Level10 : Level
     {
         NavMeshAgent agent = player.GetComponent<NavMeshAgent>();
         SetWalkableAreas(agent.areaMask + (-1 + 9));
-        Vector3 destination;
-        destination = endLevelTransform.position;
-        agent.SetDestination(destination);
+        agent.SetDestination(endLevelTransform.position);
         agent.isStopped = false;
     }
 
