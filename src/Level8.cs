@@ -339,10 +339,10 @@ public class Level8 : Level
 
 	void EndLevelSequence ()
 	{
-		var pn = player.GetComponent<NavMeshAgent>();
+		var agent = player.GetComponent<NavMeshAgent>();
 
-		pn.SetDestination(endLadderBottomTransform.position);
-		pn.isStopped = false;
+		agent.SetDestination(endLadderBottomTransform.position);
+		agent.isStopped = false;
 
 		LeanTween.moveLocal(playerMesh, playerMesh.transform.localPosition - new Vector3(0, 1.2f, 0), 0.3f).setDelay(0.3f);
 	}
