@@ -51,8 +51,6 @@ public class BoxDrawerView : Puzzle
 
     void UnlockDrawer ()
     {
-        var parts = this.parts;
-        
         foreach (var i in parts)
             i.isEnabled = false;
 

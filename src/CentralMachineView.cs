@@ -119,8 +119,7 @@ public class CentralMachineView : Puzzle
 
     public override void ReceiveComponentEvent(BaseComponent component, BaseComponent.ComponentEventType evt, System.Object value)
     {
-        String ids = component.componentId;
-        int tube = Array.IndexOf(tubeUseTargets, ids);
+        int tube = Array.IndexOf(tubeUseTargets, component.componentId);
         if (tube > -1)
         {
             PlaceTube(tube + 1);

@@ -36,8 +36,7 @@ public class ControllerView : Puzzle {
 		slot.FillSlot(index);
 		if (slot.currentCrystal == slot.correctCrystal) {
 			slot.Enable(false);
-			var v3 = crystalsUsed[index].transform.localPosition;
-			LeanTween.moveLocalY(crystalsUsed[index], v3.y - 0.0658297f, 0.8f).setEaseOutCubic().setDelay(0.2f);
+			LeanTween.moveLocalY(crystalsUsed[index], crystalsUsed[index].transform.localPosition.y - 0.0658297f, 0.8f).setEaseOutCubic().setDelay(0.2f);
 			LeanTween.rotateAroundLocal(crystalsUsed[index], new Vector3(0, 0, 1), 90, 0.8f).setEaseOutCubic().setDelay(0.2f).setOnComplete(() => {
                 Sounds.instance.Play("ReleaseSlider", 0.5f, true);
             });

@@ -37,7 +37,6 @@ public class PressureArrow : MonoBehaviour {
 			angle 			+= -2 + Random.Range(0,4);
 		}
 
-		var rot = Quaternion.AngleAxis(angle, axis);
-		transform.localRotation = rot;
+		transform.localRotation = Quaternion.AngleAxis(angle, axis);
 	}
 }

@@ -81,8 +81,7 @@ public class Touchable : BaseComponent {
 			Inventory.instance.CollectItem (itemId, pos);
 			break;
 		case TouchableType.Collectable:
-            var pos2 = Utils.WorldToCanvasPosition(gameObject.transform.position);
-            LevelUI.instance.CollectMemory (itemId, pos2);
+            LevelUI.instance.CollectMemory (itemId, Utils.WorldToCanvasPosition(gameObject.transform.position));
 			break;
 		}
         ActionComplete();
