@@ -44,7 +44,7 @@ public class MemoryBoxView : Puzzle
 
     internal void HandleInventoryEvent(EventManager.InventoryEventType type, InventoryItem item)
     {
-        if ((int)type == (int)EventManager.InventoryEventType.Collect && item.type == LANTERN_TOOL_ITEM)
+        if (type == EventManager.InventoryEventType.Collect && item.type == LANTERN_TOOL_ITEM)
         {
             isToolCollected = true;
         }

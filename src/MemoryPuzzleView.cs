@@ -26,7 +26,7 @@ public class MemoryPuzzleView : Puzzle
 
     public override void ReceiveComponentEvent(BaseComponent component, BaseComponent.ComponentEventType evt, System.Object value)
     {
-        if (tileComponents.Contains<string>(component.componentId))
+        if (tileComponents.Contains(component.componentId))
         {
             HandleTileClick((MemoryTile)component);
         }

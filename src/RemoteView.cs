@@ -28,9 +28,9 @@ public class RemoteView : Puzzle
         canSkip = false;
         for (int i = 0; i < fireButtons.Length; i++)
         {
-            fireButtons[i].SetActive(i == RemoteView.buttonStates[0]);
-            waterButtons[i].SetActive(i == RemoteView.buttonStates[1]);
-            heliButtons[i].SetActive(i == RemoteView.buttonStates[2]);
+            fireButtons[i].SetActive(i == buttonStates[0]);
+            waterButtons[i].SetActive(i == buttonStates[1]);
+            heliButtons[i].SetActive(i == buttonStates[2]);
         }
         UpdateButtons();
         UpdateHintAvailability();
@@ -94,7 +94,7 @@ public class RemoteView : Puzzle
 
     public int GetButtonState(int currentFloor)
     {
-        return RemoteView.buttonStates[currentFloor];
+        return buttonStates[currentFloor];
     }
 
     public void SetRemoteEnableConditions(int index, bool state)
