@@ -111,7 +111,7 @@ public class MemoryBoxView : Puzzle
             cap.Open(true, 0.3f);
         }
 
-        matchedSymbols = 8;
+        matchedSymbols = REQUIRED_SYMBOLS;
         CheckPuzzle();
     }
 }

@@ -48,7 +48,7 @@ public class StoneCube : MonoBehaviour
 		if (state == 4)
 		{
 			state = 0;
-			gameObject.transform.localRotation = Quaternion.Euler (default(Vector3));
+			gameObject.transform.localRotation = Quaternion.Euler (Vector3.zero);
 		}
 
 		SetColor ();
