@@ -144,7 +144,7 @@ public class Slider : BaseComponent {
         LeanTween.moveLocal(gameObject, tapEndPosition, reactionSpeed).setEase(LeanTweenType.easeOutCubic).setOnUpdate(UpdateTapReaction).setOnComplete(GoBack);
     }
 
-    void UpdateTapReaction(float obj)
+    void UpdateTapReaction(float tweenValue)
     {
         smoothing = 0f;
         UpdateProgress();
@@ -189,17 +189,17 @@ public class Slider : BaseComponent {
             
             targetPosition = Vector3.Project(targetPosition - startPosition, endPosition - startPosition) + startPosition;
 
-            var a = (targetPosition - startPosition).magnitude;
-            var b = (targetPosition - endPosition).magnitude;
+            var startDistance = (targetPosition - startPosition).magnitude;
+            var endDistance = (targetPosition - endPosition).magnitude;
 
-            progress = a / distance;
+            progress = startDistance / distance;
 
-            if (b > distance && a < b)
+            if (endDistance > distance && startDistance < endDistance)
             {
                 progress = 0f;
                 targetPosition = startPosition;
             }
-            else if (progress > 1f && b < a)
+            else if (progress > 1f && endDistance < startDistance)
             {
                 progress = 1f;
                 targetPosition = endPosition;

@@ -151,7 +151,7 @@ public class Slot : MonoBehaviour {
     }
   }
 
-  void UpdateSlide(float obj) {
+  void UpdateSlide(float tweenValue) {
     if (item != null) {
       item.SetPostion(transform.localPosition);
     }
