@@ -24,6 +24,4 @@ public class WoodenBarView : View
 			() => Sounds.instance.Play("woodImpact3", 0.7f)
 		);
 	}
-	
-	static System.Action hc;
 }
