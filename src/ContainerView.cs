@@ -102,7 +102,7 @@ public class ContainerView : View
 			}
 			else
 			{
-				door1TargetAngle = 4.44f;
+				door1TargetAngle = door1MinAngle;
 			}
 
 			Sounds.instance.Play ("DoorCreak", 0.4f);
@@ -118,7 +118,7 @@ public class ContainerView : View
 			}
 			else
 			{
-				door2TargetAngle = 4.44f;
+				door2TargetAngle = door2MinAngle;
 
 			}
 			Sounds.instance.Play ("DoorCreak", 0.4f);
