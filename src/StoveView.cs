@@ -23,9 +23,9 @@ public class StoveView : View
         
 		if (component.componentId == WATER_TARGET) 
         {
-            var go = waterBucket.Find("HintLocation");
-            go = go == null ? waterBucket : go;
-            var pos = Utils.WorldToCanvasPosition(go.position);
+            var hintLocation = waterBucket.Find("HintLocation");
+            hintLocation = hintLocation == null ? waterBucket : hintLocation;
+            var pos = Utils.WorldToCanvasPosition(hintLocation.position);
 
             Inventory.instance.CollectItem(TEAPOT_WATER_ITEM, pos);
 		}
